@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class BlockerPit : Building, IBlocker
+{
+	private int _timeToRemove;
+
+	public override void Start()
+	{
+		base.Start();
+		_timeToRemove = 4;
+	}
+	public override void WorkerReached(Worker worker)
+	{
+		base.WorkerReached(worker);
+		worker.CurrentState = Worker.UnitState.WorkWood;
+		StartCoroutine(ReturnAfterWork(worker));
+	}
+	public override System.Collections.IEnumerator ReturnAfterWork(Worker worker)
+	{
+		float tmr = 0f;
+		while (tmr < (float)TimeToRemove())
+		{
+			tmr += Time.deltaTime;
+			UpdateProgress(tmr / (float)TimeToRemove());
+			yield return null;
+		}
+		StartCoroutine(WorkerFinished(worker));
+	}
+	public override System.Collections.IEnumerator WorkerFinished(Worker worker)
+	{
+		StartCoroutine(base.WorkerFinished(worker));
+		worker.CurrentState = Worker.UnitState.GoBackWithoutItem;
+		worker.Run(BuildingsController.instance.GetMainBuilding());
+		BuildingsController.instance.Delete(this);
+		if (Tasks.instance.CheckEvent(GetType() + ":DELETE"))
+		{
+			icon_task_anim icon_task_anim2 = (icon_task_anim)GetComponentInChildren(typeof(icon_task_anim));
+			if ((bool)icon_task_anim2)
+			{
+				StartCoroutine(icon_task_anim2.Delete());
+			}
+		}
+		if (FindObjectsOfType(GetType()).Length - 1 == 0)
+		{
+			Tasks.instance.CheckEvent(GetType() + ":DELETE:ALL");
+		}
+		worker.WaitASec();
+		return UnityRuntimeServices.EmptyEnumerator;
+	}
+	public override int TimeToRemove()
+	{
+		return _timeToRemove;
+	}
+	public override int[] NeedToRemove()
+	{
+		return new int[4] { 5, 3, 0, 0 };
+	}
+}
