@@ -212,7 +212,7 @@ public class Healer : Unit
 	/// <param name='pos2'>
 	/// Position2.
 	/// </param>
-	public override bool GoTo(WayPoint pos2)
+	public virtual bool GoTo(WayPoint pos2)
 	{
 		WayPoint pos1=currentPosition;
 		path=WayPointsController.instance.GetShortestPath(pos1,pos2);

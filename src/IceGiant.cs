@@ -60,7 +60,7 @@ public class IceGiant : Building
             InitPosition();
     }
 
-    public override void InitPosition()
+    public virtual void InitPosition()
     {
 		Building[] builds=null;
 		wps=new WayPoint[0];
@@ -168,7 +168,7 @@ public class IceGiant : Building
 	/// <summary>
 	/// Just stay on the point, where where we are
 	/// </summary>
-	public override void UpdateStay()
+	public virtual void UpdateStay()
 	{
 		transform.position=currentPosition.transform.position;
 		int new_pos_z = 0;
@@ -182,7 +182,7 @@ public class IceGiant : Building
 	/// <param name='pos2'>
 	/// Position2.
 	/// </param>
-    public override void GoTo(WayPoint pos2)
+    public virtual void GoTo(WayPoint pos2)
     {
         WayPoint pos1 = currentPosition;
         path = WayPointsController.instance.GetShortestPath(pos1, pos2);
@@ -199,7 +199,7 @@ public class IceGiant : Building
 			Debug.Log("Ледяной гигант не смог.");
     }
 	
-    public override bool Run(Building building)
+    public virtual bool Run(Building building)
     {
         WayPoint pos1 = currentPosition;
         WayPoint pos2 = building.ConnectedPoint;
@@ -273,7 +273,7 @@ public class IceGiant : Building
         }
 		return false;
 	}
-    public override void TargetRaeched()
+    public virtual void TargetRaeched()
     {
         if (!targetPosition)
             return;

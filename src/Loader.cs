@@ -6,7 +6,6 @@ using System.Xml;
 using UnityScript.Lang;
 
 
-[System.Serializable]
 public partial class Loader : MonoBehaviour{
 	
     
@@ -195,7 +194,7 @@ public partial class Loader : MonoBehaviour{
         
         //############################################################################
         if ( config.SelectSingleNode("buildings") != null ){
-            BaseBuilding bld = null;
+            Building bld = null;
             foreach ( XmlNode bldnode in config.SelectSingleNode("buildings").SelectNodes("building")){
                 if ( bldnode.Attributes.GetNamedItem("type").Value == "main" ) bld = BuildingsController.instance.Add(BuildingsController.buildingType.main);
                 if ( bldnode.Attributes.GetNamedItem("type").Value == "sawmill" ) bld = BuildingsController.instance.Add(BuildingsController.buildingType.sawmill);
@@ -537,7 +536,7 @@ public partial class Loader : MonoBehaviour{
         //декорации
         DecorsController.instance.Clear();
         if ( config.SelectSingleNode("decorations") != null ){
-            BaseDecoration decor = null;
+            Decor decor = null;
             foreach ( XmlNode decornode in config.SelectSingleNode("decorations").SelectNodes("decoration")){
 				
                 decor = DecorsController.instance.Add(decornode.Attributes.GetNamedItem("name").Value, decornode.Attributes.GetNamedItem("collection").Value);

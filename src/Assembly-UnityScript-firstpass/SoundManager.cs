@@ -317,7 +317,7 @@ public class SoundManager : MonoBehaviour
 
                 SourcePool p = (SourcePool)current;
 
-                if (RuntimeServices.EqualityOperator(p.soundClip, soundClip) && p.audioSource.isPlaying && !quavaNia.Contains(this.isFadingOut, soundClip))
+                if (RuntimeServices.EqualityOperator(p.soundClip, soundClip) && p.audioSource.isPlaying && !peltaviaTools.Contains(this.isFadingOut, soundClip))
                 {
                     return true;
                 }

@@ -12,7 +12,7 @@ public class ResDropped : UnityEngine.MonoBehaviour
     {
         this.StartCoroutine_Auto(this.Animate());
         clickable cl = ((clickable)((UnityEngine.Component)((UnityEngine.Component)this).transform.GetChild(0)).GetComponent(typeof(clickable)));
-        cl.OnIn = this.MouseIn;
+        cl.OnIn = delegate { MouseIn(); };
     }
 
     public virtual void SetResource(int r)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
+using Array = System.Array;
 
 [Serializable]
 public class CutscenesEvents : UnityEngine.MonoBehaviour

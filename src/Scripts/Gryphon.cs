@@ -79,7 +79,7 @@ public class Gryphon : Unit
 		}
 	}
 
-	public override UnitState CurrentState
+	public virtual UnitState CurrentState
 	{
 		get { return _unitState; }
 		set
@@ -405,7 +405,7 @@ public class Gryphon : Unit
 		building.GryphonReached();
 	}
 
-	public override IEnumerator AttackFX(Building b)
+	public virtual IEnumerator AttackFX(Building b)
 	{
 		GameObject fx = (GameObject)UnityEngine.Object.Instantiate(UIAnim.instance.prefabGryphonAttackAdd);
 		fx.transform.position = b.transform.FindChild("ModelHolder").position;

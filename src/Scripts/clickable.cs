@@ -47,6 +47,11 @@ public class clickable : MonoBehaviour {
 
 	#region event
 	public delegate void del(GameObject ob);
+	public class ClickEvent {
+		private System.Action f;
+		public ClickEvent(System.Action f) { this.f = f; }
+		public static implicit operator del(ClickEvent e) { return delegate { e.f(); }; }
+	}
 	
 	public void OnMouseEnter() {
 		clickManager.instance.mouseIn(this);

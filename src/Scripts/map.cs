@@ -40,7 +40,7 @@ public class map : MonoBehaviour {
                 }
             }
         }
-        ((dragable)GetComponent(typeof(dragable))).OnClick = Click;
+        ((dragable)GetComponent(typeof(dragable))).OnClick = delegate { Click(); };
     }
     public virtual void AddTile(int x, int y) {
         int addend = mapSize * 2 - 1;

@@ -24,9 +24,9 @@ public class MapScroll : MonoBehaviour
 		back = transform.FindChild("back");
 		pin = transform.FindChild("buttons/slider/pin");
 		dragable component = (dragable)pin.GetComponent(typeof(dragable));
-		component.OnDragBegin = pinDragStart;
-		component.OnDrag = pinDrag;
-		component.OnDragEnd = pinDragEnd;
+		component.OnDragBegin = delegate { pinDragStart(); };
+		component.OnDrag = delegate(Vector3 v) { pinDrag(v); };
+		component.OnDragEnd = delegate { pinDragEnd(); };
 		up = (tk2dBaseSprite)transform.FindChild("buttons/up").GetComponent(typeof(tk2dBaseSprite));
 		up_hl = (tk2dBaseSprite)((Component)up.transform.GetChild(0)).GetComponent(typeof(tk2dBaseSprite));
 		down = (tk2dBaseSprite)transform.FindChild("buttons/down").GetComponent(typeof(tk2dBaseSprite));

@@ -22,7 +22,7 @@ public class windowCrystall : ui_window
 
 	public override void Start ()
 	{
-		transform.FindChild("window/footer/button_ok").GetComponent<clickable>().OnClick=Ok;
+		transform.FindChild("window/footer/button_ok").GetComponent<clickable>().OnClick= delegate { Ok(); };
 		sunLights = transform.FindChild("window/content/crystall/sunLights");
 	}
 	
@@ -31,7 +31,7 @@ public class windowCrystall : ui_window
 		Hide();
 	}
 	
-	public override IEnumerator ShowCrystall(int i)
+	public virtual IEnumerator ShowCrystall(int i)
 	{	
 		Transform root = transform.FindChild("window/content/crystall/center");
 		tk2dSprite rSpr = root.FindChild("r").GetComponent<tk2dSprite>();
@@ -137,7 +137,7 @@ public class windowCrystall : ui_window
 		
 	}
 
-	public override IEnumerator PulseCrystal(tk2dSprite spr)
+	public virtual IEnumerator PulseCrystal(tk2dSprite spr)
 	{		
 		Transform t = spr.transform;
 		sunLights.parent = t;

@@ -619,7 +619,7 @@ public class LevelController : MonoBehaviour {
         background.transform.localPosition = new Vector3(0, 0, 0);
         background.name = "Background";
         background.AddComponent<BoxCollider>();
-        if (EditorController.instance) background.AddComponent<clickable>().OnClick = EditorController.instance.backgroundClick;
+        if (EditorController.instance) background.AddComponent<clickable>().OnClick = delegate { EditorController.instance.backgroundClick(); };
         backgroundSpriteCollection = background.GetComponent<tk2dSprite>().Collection.gameObject;
 
         // bg, water

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-[System.Serializable]
-public class Loader : UnityEngine.MonoBehaviour
+public partial class Loader : UnityEngine.MonoBehaviour
 {
     public virtual void Save( string levelName )
     {

@@ -28,7 +28,7 @@ public class NeutralHuman : Building {
 		CurrentHumanType = HumanType.Man;
 	}
 	
-	override public NeutralHuman.HumanType CurrentHumanType {
+	virtual public NeutralHuman.HumanType CurrentHumanType {
 		get {
 			return _currentHumanType;
 		}

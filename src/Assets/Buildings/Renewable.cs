@@ -13,16 +13,16 @@ public class Renewable : Building, IResourcePostament {
 	int renewHash;
 	int testHash;
 	
-	public override IEnumerator animKostil(bool b) {
+	public virtual IEnumerator animKostil(bool b) {
 		yield return null;
 		if(b) t1(); else t2();
 	}
 	
-	public override void t1() {
+	public virtual void t1() {
 		animator.SetBool(renewHash, true);
 	}
 	
-	public override void t2() {
+	public virtual void t2() {
 		animator.SetBool(renewHash, false);
 	}
 	
@@ -65,7 +65,7 @@ public class Renewable : Building, IResourcePostament {
 		}
 	}
 	
-	public override IEnumerator AnimFade(bool fadein) {
+	public virtual IEnumerator AnimFade(bool fadein) {
 		if (animating) {
 			animating = false;
 			yield return null;
@@ -98,7 +98,7 @@ public class Renewable : Building, IResourcePostament {
 		}
 	}
 	
-	override public void Renew () {
+	virtual public void Renew () {
 		timer = Economics.renewable_generate_time;
 		Level = 1;
 	}
@@ -140,7 +140,7 @@ public class Renewable : Building, IResourcePostament {
 		return res;
 	}
 	
-	override public float ResourceTime() {
+	virtual public float ResourceTime() {
 		return timer;
 	}
 	

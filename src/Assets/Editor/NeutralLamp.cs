@@ -14,7 +14,7 @@ public class NeutralLamp : Building, INeutral
 		StartCoroutine(AnimGlow());
 	}
 	private int _LampNum = 0;
-	public override int LampNum
+	public virtual int LampNum
 	{
 		get { return _LampNum; }
 		set

@@ -21,7 +21,7 @@ public class TableOfRecords : MonoBehaviour
     
     public virtual void Start()
     {
-        ((clickable)transform.FindChild("table/footer/button_close").GetComponent(typeof(clickable))).OnClick = Close;
+        ((clickable)transform.FindChild("table/footer/button_close").GetComponent(typeof(clickable))).OnClick = delegate { Close(); };
     }
     
     public virtual string slash

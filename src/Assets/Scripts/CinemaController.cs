@@ -140,7 +140,7 @@ public class CinemaController : MonoBehaviour {
 		t.active = false;
 
 		clickable c = (clickable)iUI.instance.transform.FindChild("root/cinema_skip/btn").GetComponent(typeof(clickable));
-		c.OnClick = Skip;
+		c.OnClick = delegate { Skip(); };
 
 	}
 

@@ -21,7 +21,7 @@ public class EvilAnt : Unit
 		CurrentState = UnitState.Wait;
 		targetPosition = null;
 	}
-	public override UnitState  CurrentState
+	public virtual UnitState  CurrentState
 	{
 		get
 		{
@@ -51,7 +51,7 @@ public class EvilAnt : Unit
 		
 	}
 	
-	public override IEnumerator  CameraShake1 ()
+	public virtual IEnumerator  CameraShake1 ()
 	{
 		var t = Camera.mainCamera.transform;
 		var tmr = (float)0;
@@ -67,7 +67,7 @@ public class EvilAnt : Unit
 		t.localPosition = new Vector3((float)0, (float)0, (float)(-900));
 	}
 	
-	public override IEnumerator  CameraShake2 ()
+	public virtual IEnumerator  CameraShake2 ()
 	{
 		bgMusic.inst.play("ground_crackle");
 		var t = Camera.mainCamera.transform;

@@ -38,7 +38,7 @@ public class Mortessa : Unit
 	}
 	
 	private Mortessa.UnitState _unitState;
-	public override Mortessa.UnitState CurrentState
+	public virtual Mortessa.UnitState CurrentState
 	{
 		get
 		{

@@ -31,7 +31,7 @@ public class Ship : Unit
 	}
 	
 	private Ship.UnitState _unitState;
-	public override Ship.UnitState CurrentState
+	public virtual Ship.UnitState CurrentState
 	{
 		get
 		{

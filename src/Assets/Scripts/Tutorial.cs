@@ -353,7 +353,7 @@ public class Tutorial : MonoBehaviour
 		Vector3 triple = click.transform.localPosition;
 		(triple).z = (pos);
 		click.transform.localPosition = (triple);
-		click.OnClick = Close;
+		click.OnClick = delegate { Close(); };
 		click.OnIn = null;
 		click.OnOut = null;
 		text1.text = LanguageManager_js.GetText("Tutorial.L01_6_1");

@@ -27,19 +27,19 @@ public class windowOptions : ui_window {
 		// music
 		dg=(dragable)(((Transform)transform.FindChild("window/content/sliders/volume_music/back")).GetComponent(typeof(dragable)));
 		dg.OnDown= SliderDragBegin;
-		dg.OnDrag= SliderDrag;
+		dg.OnDrag= delegate(Vector3 v) { SliderDrag(v); };
 		dg.OnDragEnd= SliderDragEnd;
 		dg.OnClick= SliderDragEnd;
 		// sound
 		dg=(dragable)(((Transform)transform.FindChild("window/content/sliders/volume_sound/back")).GetComponent(typeof(dragable)));
 		dg.OnDown= SliderDragBegin;
-		dg.OnDrag= SliderDrag;
+		dg.OnDrag= delegate(Vector3 v) { SliderDrag(v); };
 		dg.OnDragEnd= SliderDragEnd;
 		dg.OnClick= SliderDragEnd;
 		// voice
 		dg=(dragable)(((Transform)transform.FindChild("window/content/sliders/volume_voice/back")).GetComponent(typeof(dragable)));
 		dg.OnDown= SliderDragBegin;
-		dg.OnDrag= SliderDrag;
+		dg.OnDrag= delegate(Vector3 v) { SliderDrag(v); };
 		dg.OnDragEnd= SliderDragEnd;
 		dg.OnClick= SliderDragEnd;
 		// FullScreen
@@ -99,7 +99,7 @@ public class windowOptions : ui_window {
 		RestoreSettings();
 		Hide();
 	}
-	override public void SaveSettings() {
+	virtual public void SaveSettings() {
 		restore_volMuz=config.volMuz;
 		restore_volSnd=config.volSnd;
 		restore_volVoi=config.volVoi;
@@ -107,7 +107,7 @@ public class windowOptions : ui_window {
 		restore_FullScreen=config.FullScreen;
 		restore_CustomCursor=config.CustomCursor;
 	}
-	override public void RestoreSettings() {
+	virtual public void RestoreSettings() {
 		config.volMuz=restore_volMuz;
 		config.volSnd=restore_volSnd;
 		config.volVoi=restore_volVoi;
@@ -119,7 +119,7 @@ public class windowOptions : ui_window {
 			Screen.SetResolution(native.width, native.height, true);
 		}
 	}
-	override public void Check(GameObject ob) {
+	virtual public void Check(GameObject ob) {
 		if ((ob.transform.parent).name=="fullscreen") {
 			config.FullScreen=!config.FullScreen;
 			if (!config.FullScreen) {
@@ -132,7 +132,7 @@ public class windowOptions : ui_window {
 		}
 		DrawCheckBox();
 	}
-	override public void DrawSliders() {
+	virtual public void DrawSliders() {
 		Transform here;
 		here=transform.FindChild("window/content/sliders/volume_music/back");
 		float x=-110+config.volMuz/100f*220f;
@@ -164,7 +164,7 @@ public class windowOptions : ui_window {
 		v2.x=dimensions;
 		((tk2dSlicedSprite)here.FindChild("progress").GetComponent(typeof(tk2dSlicedSprite))).dimensions=v2;
 	}
-	override public void DrawCheckBox() {
+	virtual public void DrawCheckBox() {
 		Transform here;
 		here=transform.FindChild("window/content/checkboxes/fullscreen/cb");
 		here.FindChild("on").active=config.FullScreen;
@@ -173,13 +173,13 @@ public class windowOptions : ui_window {
 		here.FindChild("on").active=config.CustomCursor;
 		here.FindChild("off").active=!config.CustomCursor;
 	}
-	override public void SliderDragBegin(GameObject ob) {
+	virtual public void SliderDragBegin(GameObject ob) {
 		pin=ob.transform.FindChild("pin");
 		progress=(tk2dSlicedSprite)(((Transform)ob.transform.FindChild("progress")).GetComponent(typeof(tk2dSlicedSprite)));
 		pin.localScale=new Vector3(.8f, .8f, 1);
 		SliderDrag(Vector2.zero);
 	}
-	override public void SliderDrag(Vector2 v) {
+	virtual public void SliderDrag(Vector2 v) {
 		if (!pin) return;
 		if (!progress) return;
 		Vector3 pos=pin.position;
@@ -203,7 +203,7 @@ public class windowOptions : ui_window {
 		}
 		bgMusic.inst.setVolMus();
 	}
-	override public void SliderDragEnd(GameObject ob) {
+	virtual public void SliderDragEnd(GameObject ob) {
 		pin.localScale=new Vector3(1, 1, 1);
 		pin=null;
 		progress=null;
@@ -211,7 +211,7 @@ public class windowOptions : ui_window {
 	override public void GameMode() {
 		windowMode.instance.Show();
 	}
-	override public void Credits() {
+	virtual public void Credits() {
 		windowCredits.instance.Show();
 	}
 }

@@ -24,14 +24,14 @@ public class windowProfiles : ui_window {
 		clickManager.instance.Unlock();
 		base.Hide();
 	}
-	override public void Add() {
+	virtual public void Add() {
 		if (Players.instance.UserCount<10) windowNewPlayer.instance.Show(); else Debug.Log("нельзя создать > 10");
 	}
-	override public void Select() {
+	virtual public void Select() {
 		Players.instance.SetSelectedAsActive();
 		Hide();
 	}
-	override public void Delete() {
+	virtual public void Delete() {
 		Players.instance.Delete();
 	}
 	override public void Close() {

@@ -290,31 +290,31 @@ public class BonusController : MonoBehaviour
 		switch (type)
 		{
 		case BonusType.speed:
-			obj.OnClick = ActivateSpeed;
+			obj.OnClick = delegate { ActivateSpeed(); };
 			obj.OnIn = ActivateSpeedIn;
 			break;
 		case BonusType.freeze:
-			obj.OnClick = ActivateFreeze;
+			obj.OnClick = delegate { ActivateFreeze(); };
 			obj.OnIn = ActivateFreezeIn;
 			break;
 		case BonusType.worker:
-			obj.OnClick = ActivateWorker;
+			obj.OnClick = delegate { ActivateWorker(); };
 			obj.OnIn = ActivateWorkerIn;
 			break;
 		case BonusType.incpickup:
-			obj.OnClick = ActivateIncPickup;
+			obj.OnClick = delegate { ActivateIncPickup(); };
 			obj.OnIn = ActivateIncPickupIn;
 			break;
 		case BonusType.renew:
-			obj.OnClick = ActivateRenew;
+			obj.OnClick = delegate { ActivateRenew(); };
 			obj.OnIn = ActivateRenewIn;
 			break;
 		case BonusType.incgenerate:
-			obj.OnClick = ActivateIncGenerate;
+			obj.OnClick = delegate { ActivateIncGenerate(); };
 			obj.OnIn = ActivateIncGenerateIn;
 			break;
 		}
-		obj.OnOut = BonusOut;
+		obj.OnOut = delegate { BonusOut(); };
 		Bonuses = (Bonus[])RuntimeServices.AddArrays(typeof(Bonus), (System.Array)Bonuses, new Bonus[1] { bonus });
 		return bonus;
 	}

@@ -124,7 +124,7 @@ public class Sawmill : Building, IResourceGenerator
 		return (timer >= Economics.sawmill_generate_time[Level]);	
 	}
 	
-	public override int ResourceGet() 
+	public virtual int ResourceGet() 
 	{
 		int res;
 		if (Level == 0) res = 0;

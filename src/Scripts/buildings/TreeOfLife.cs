@@ -24,7 +24,7 @@ public class TreeOfLife : Building, IBlocker
 		LevelMax = MaxAccessLevels;
 	}
 	
-	public override bool Lenta {
+	public virtual bool Lenta {
 		get {return _lenta;}
 		set {
 			_lenta = value;
@@ -63,7 +63,7 @@ public class TreeOfLife : Building, IBlocker
 		ObjectLevels[from].gameObject.active = false;
 	}
 	
-	public override IEnumerator AnimBrokenTree()
+	public virtual IEnumerator AnimBrokenTree()
 	{
 		var broken  = this.transform.FindChild("Broken");
 		tk2dSprite hl = null;
@@ -179,7 +179,7 @@ public class TreeOfLife : Building, IBlocker
 		ReturnAfterWork();
 	}
 	
-	public override void ReturnAfterWork()
+	public virtual void ReturnAfterWork()
 	{
 		AerinFinished();
 	}

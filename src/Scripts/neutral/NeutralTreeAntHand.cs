@@ -36,7 +36,7 @@ if((hand==0)) return;
 			}
 		}
 	}
-	public override void LateCinema(){
+	public virtual void LateCinema(){
 		CinemaController.instance.Show("treant_kill");
 	}
 	public override int TimeToUpgrade(){

@@ -296,7 +296,7 @@ public class MenuController : MonoBehaviour {
 		btn.OnClick = delegate { Help(); };
 		btn = (clickable)transform.FindChild("back/buttons/btn_exit").GetComponent(typeof(clickable));
 		btn.OnClick = delegate { Exit(); };
-		var cb = (clickButton)transform.FindChild("back/player/change").GetComponent(typeof(clickButton));
+		var cb = (clickable)transform.FindChild("back/player/change").GetComponent(typeof(clickable));
 		cb.OnIn = btn_profiles_in;
 		cb.OnOut = btn_profiles_out;
 		cb.OnClick = delegate { Profiles(); };

@@ -87,7 +87,7 @@ public class NeutralIcePlato : Building, INeutral
 		StartCoroutine_Auto(SwimAway());
 	}
 
-	public override IEnumerator SwimAway()
+	public virtual IEnumerator SwimAway()
 	{
 		UnitsController.instance.MyAerin.currentPosition.transform.parent = base.transform;
 		if ((bool)UnitsController.instance.MyGryphon)

@@ -3,8 +3,8 @@ using System;
 using UnityScript.Lang;
 
 public enum cinemaTypes {fade, cameraMove, unitMove, dialogue};
-public enum unitTypes {Dimmy, Mario, Wario, Volt, Julayza, Rammy, Jelly, Squix, Rippy};
-public enum unitAnimTypes {jump, rise, move, stay};
+public enum unitTypes {aerin, worker, healer, gryphon, mortess, ship, troll, ork, ant, citizen, yeti};
+public enum unitAnimTypes {stay, go, anim};
 
 [System.Serializable]
 public struct CinemaEvent

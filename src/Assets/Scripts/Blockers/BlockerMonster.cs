@@ -20,7 +20,7 @@ public class BlockerMonster : Building, IBlocker
 		CurrentMonsterType = MonsterType.Ghost;
 		base.Model3d = true;
 	}
-	public override MonsterType CurrentMonsterType
+	public virtual MonsterType CurrentMonsterType
 	{
 		get
 		{

@@ -41,7 +41,7 @@ public class BlockerRoots : Building, IBlocker
 		}
 		AerinFinished();
 	}
-	public override System.Collections.IEnumerator AnimRoots()
+	public virtual System.Collections.IEnumerator AnimRoots()
 	{
 		yield return new WaitForSeconds(1f);
 		anim.Play("roots");

@@ -12,7 +12,7 @@ public class BlockerTroll : Building, IBlocker
 	{
 		base.Model3d = true;
 	}
-	public override System.Collections.IEnumerator Horn()
+	public virtual System.Collections.IEnumerator Horn()
 	{
 		bgMusic.inst.play("horn");
 		yield return new WaitForSeconds(1f);

@@ -29,7 +29,7 @@ public class Farm :  Building , IResourceGenerator{
 		return timer >= Economics.farm_generate_time[Level];
 	}
 	
-	public override int ResourceGet()
+	public virtual int ResourceGet()
 	{
 		int i;
 		if(Level == 0)

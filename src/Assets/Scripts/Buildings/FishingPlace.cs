@@ -33,7 +33,7 @@ public class FishingPlace  : Building, IResourceStorage{
 		return amount > 0;
 	}
 	
-	public override int ResourceGet()
+	public virtual int ResourceGet()
 	{
 		int i;
 		if(Level == 0)
@@ -86,7 +86,7 @@ public class FishingPlace  : Building, IResourceStorage{
 		
 	}
 
-	public override IEnumerator AnimFishing()
+	public virtual IEnumerator AnimFishing()
 	{
 		Transform worked = transform.FindChild("Worked");
 		

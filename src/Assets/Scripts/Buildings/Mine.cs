@@ -143,7 +143,7 @@ public class Mine : Building, IResourceGenerator {
 		return timer>=Economics.mine_generate_time[Level];
 	}
 
-	public override int ResourceGet ()
+	public virtual int ResourceGet ()
 	{
 		int amount;
 		if (Level == 0) amount = 0;

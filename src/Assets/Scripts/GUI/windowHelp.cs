@@ -42,7 +42,7 @@ public class windowHelp : ui_window {
         Hide();
     }
 
-    public override void SetScreen() {
+    public virtual void SetScreen() {
         for (int i = 1; i <= count; i++) 
             transform.FindChild("window/content/p" + i).gameObject.active = (i == p);
 
@@ -51,13 +51,13 @@ public class windowHelp : ui_window {
         txt.Commit();
     }
 
-    public override void Right() { 
+    public virtual void Right() { 
         if (p < count)
             p++;        
         SetScreen();
     }
 
-    public override void Left() {
+    public virtual void Left() {
         if (p > 1)
             p--;    
         SetScreen();

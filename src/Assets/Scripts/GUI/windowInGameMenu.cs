@@ -32,7 +32,7 @@ public class windowInGameMenu : ui_window {
         base.Hide();
     }
 
-    public override void Resume() {
+    public virtual void Resume() {
         Hide();
     }
 
@@ -41,7 +41,7 @@ public class windowInGameMenu : ui_window {
         Hide();
     }
 
-    public override void Options() {
+    public virtual void Options() {
         windowOptions.instance.Show();
     }
 
@@ -49,16 +49,16 @@ public class windowInGameMenu : ui_window {
         windowMode.instance.Show();
     }
 
-    public override void Records() {
+    public virtual void Records() {
         windowTableOfRecords.instance.Show();
     }
 
-    public override void Replay() {
+    public virtual void Replay() {
         StartCoroutine(fade.instance.In(LoadLevel));
         Hide();
     }
 
-    public override void Exit() {
+    public virtual void Exit() {
         StartCoroutine(fade.instance.In(iUI.instance.MenuOpen));
         Hide();
     }

@@ -37,7 +37,7 @@ public class NeutralSnowball : Building, INeutral {
 		StartCoroutine(AnimSnowball ());
     }
 	
-	public override IEnumerator AnimSnowball(){
+	public virtual IEnumerator AnimSnowball(){
         Transform snowball = transform.FindChild("ModelHolder").GetChild(0);
 		NeutralYeti yeti = null;
 		foreach(Building b in BuildingsController.instance.Buildings)

@@ -43,7 +43,7 @@ public class NeutralStalagmit : Building, INeutral {
         Inventory.instance.Del("hummer");
         StartCoroutine(AnimDestroy());
     }
-    public override IEnumerator PickupCrystall() {
+    public virtual IEnumerator PickupCrystall() {
         CrystallPicked = true;
 
         yield return new WaitForSeconds(2);
@@ -52,7 +52,7 @@ public class NeutralStalagmit : Building, INeutral {
 
         AerinFinished();
     }
-    public override IEnumerator AnimDestroy() {
+    public virtual IEnumerator AnimDestroy() {
         bgMusic.inst.play("stalagmitcrack");
         transform.FindChild("Worked/stalagmite_parent").GetComponent<Animator>().Play("stalagmite_destroy");
         transform.FindChild("stalagmite_particles").GetComponent<ParticleSystem>().Play();

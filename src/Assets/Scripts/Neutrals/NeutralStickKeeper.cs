@@ -36,6 +36,6 @@ public class NeutralStickKeeper : Building, IItem {
         Level = 1;
     }
 
-    public override int TimeToPickup() { return 4; }
-    public override int[] NeedToPickup() { return new [] {0, 0, 4, 0}; }
+    public virtual int TimeToPickup() { return 4; }
+    public virtual int[] NeedToPickup() { return new [] {0, 0, 4, 0}; }
 }

@@ -1342,4 +1342,37 @@ public class Building : MonoBehaviour {
 	public virtual void WaitASec(Worker worker) {
 		worker.WaitASec();
 	}
+
+	// The protocol of the buildings: what a neutral, a blocker, a resource or a generator answers.
+	public virtual int TimeToUpgrade() { return 0; }
+	public virtual int[] NeedToUpgrade() { return null; }
+	public virtual int TimeToRemove() { return 0; }
+	public virtual int[] NeedToRemove() { return null; }
+	public virtual int[] ResourceGet() { return null; }
+	public virtual int ResourceForGet() { return 0; }
+	public virtual bool ResourceAvailable() { return false; }
+	public virtual int Resource() { return 0; }
+	public virtual int ResourceTime() { return 0; }
+	public virtual int GetAmount() { return 0; }
+	public virtual void SetAmount(int amount) { }
+	public virtual int GetResourceType() { return 0; }
+	public virtual void SetResourceType(int type) { }
+	public virtual System.Collections.IEnumerator ReturnAfterWork() { yield break; }
+	public virtual System.Collections.IEnumerator ReturnAfterWork(Worker worker) { yield break; }
+	public virtual System.Collections.IEnumerator ReturnAfterWork_a() { yield break; }
+	public virtual System.Collections.IEnumerator ReturnAfterWork_h() { yield break; }
+	public virtual System.Collections.IEnumerator IncLevel() { yield break; }
+	public virtual System.Collections.IEnumerator LateDelete() { yield break; }
+	public virtual System.Collections.IEnumerator Run() { yield break; }
+	public virtual void Update() { }
+	// animations
+	public virtual System.Collections.IEnumerator Anim() { yield break; }
+	public virtual void Anim1() { }
+	public virtual void Anim2() { }
+	public virtual System.Collections.IEnumerator AnimFade() { yield break; }
+	public virtual System.Collections.IEnumerator AnimGlow() { yield break; }
+	public virtual System.Collections.IEnumerator AnimTransform() { yield break; }
+	public virtual System.Collections.IEnumerator AnimWorkedTree() { yield break; }
+	public virtual System.Collections.IEnumerator FireDown() { yield break; }
+	public virtual void ClickAnim() { }
 }

@@ -23,14 +23,14 @@ public override void Awake() {
 
 public override void Start() {
     if(!Application.isPlaying) return;
-    ((clickable)base.transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = Close;
+    ((clickable)base.transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = delegate { Close(); };
 }
 
-public override void LoadXml() {
+public virtual void LoadXml() {
     StartCoroutine_Auto(_LoadXml());
 }
 
-public override System.Collections.IEnumerator _LoadXml() {
+public virtual System.Collections.IEnumerator _LoadXml() {
     string appdata = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), LevelSerializer.slash), LevelSerializer.companyName), LevelSerializer.slash), LevelSerializer.productName), LevelSerializer.slash);
     appdata.Replace("/", "\\");
     XmlNode root, player, achievements, ach;
@@ -115,11 +115,11 @@ public override System.Collections.IEnumerator _LoadXml() {
     else CreateFirstList();
 }
 
-public override void CreateFirstList() {
+public virtual void CreateFirstList() {
     records = new string[]{"KIRKLAND:9483004", "ANDREW:84534444", "MARK:7983735", "BELLA:989431", "FREDDY:97735", "JESSICA:66346", "MARY:71369"};
 }
 
-public override void SaveXml() {
+public virtual void SaveXml() {
     string appdata = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), LevelSerializer.slash), LevelSerializer.companyName), LevelSerializer.slash), LevelSerializer.productName), LevelSerializer.slash);
     appdata.Replace("/", "\\");
     string filePath = RuntimeServices.op_Addition(appdata, "records.xml");
@@ -258,7 +258,7 @@ public override void SaveXml() {
     xml.Save(filePath);
 }
 
-public override void SetCurrentRecord() {
+public virtual void SetCurrentRecord() {
     for(var n=0;n<records.Length;n++)
         if(records[n].Substring(0, records[n].IndexOf(":")) == Players.instance.ActiveUser.name)
         {
@@ -269,15 +269,15 @@ public override void SetCurrentRecord() {
     current = records.Length-1;
 }
 
-public override void AddScore(int inc) {
+public virtual void AddScore(int inc) {
     if(current==-1) SetCurrentRecord();
     string st = records[current];
     records[current] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Players.instance.ActiveUser.name, ":"), (UnityBuiltins.parseInt(st.Substring(st.IndexOf(":")+1)) + inc).ToString());
 }
 
-public override void SaveScore() { SaveXml(); }
+public virtual void SaveScore() { SaveXml(); }
 
-public override void Sort() {
+public virtual void Sort() {
     records_sorted = new string[0];
     int n;
     var change = false;
@@ -305,7 +305,7 @@ public override void Sort() {
     }while(change);
 }
 
-public override void CreateList() {
+public virtual void CreateList() {
     Transform list = base.transform.FindChild("window/content/UserList");
     Transform child;
     IEnumerator children;

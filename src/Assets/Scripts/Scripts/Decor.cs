@@ -94,9 +94,9 @@ public class Decor : MonoBehaviour
         dragable d = (dragable)gameObject.AddComponent(typeof(dragable));
         d.freezed = true;
         d.OnDown = MouseDown;
-        d.OnDragBegin = DragBegin;
-        d.OnDrag = Drag;
-        d.OnDragEnd = DragEnd;
+        d.OnDragBegin = delegate { DragBegin(); };
+        d.OnDrag = delegate(Vector3 v) { Drag(v); };
+        d.OnDragEnd = delegate { DragEnd(); };
     }
 
     public virtual IEnumerator AnimWind()

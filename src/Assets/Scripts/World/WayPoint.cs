@@ -16,9 +16,9 @@ public class WayPoint : MonoBehaviour
     {
         dragable db = (dragable)transform.FindChild("collider").GetComponent(typeof(dragable));
         db.OnDown = (ob) => { MouseDown(ob); };
-        db.OnDragBegin = () => { DragBegin(); };
+        db.OnDragBegin = delegate { DragBegin(); };
         db.OnDrag = (v) => { Drag(v); };
-        db.OnDragEnd = () => { DragEnd(); };
+        db.OnDragEnd = delegate { DragEnd(); };
     }
 
     public virtual void WorkerStepOn(Worker w)

@@ -55,7 +55,7 @@ public class Worker : Unit {
 		if(_unitState == UnitState.Undefined) { targetPosition = null; CurrentState = UnitState.Wait;}
 
 	}
-	public override void WaitASec(){StartCoroutine(WaitASec_());}
+	public virtual void WaitASec(){StartCoroutine(WaitASec_());}
 	IEnumerator WaitASec_()
 	{
 		CurrentState	=	UnitState.Idle;
@@ -81,7 +81,7 @@ public class Worker : Unit {
 	}
 	#region BringResourceAmount
 	
-	public override int [] BringResourceAmount {
+	public virtual int [] BringResourceAmount {
 		get { return _bringResourceAmount;}
 		set{
 			if(!value.SequenceEqual(new int[]{0,0,0,0}) && value.Length != 0)
@@ -123,7 +123,7 @@ public class Worker : Unit {
 	UnitState tempState = UnitState.Undefined;
 	#endregion
 	#region SET UnitState
-	public override UnitState CurrentState
+	public virtual UnitState CurrentState
 	{	
 		get { return _unitState; }
 		set
@@ -263,7 +263,7 @@ public class Worker : Unit {
 	}
 	#endregion
 	#region UPDATE
-	public override	bool	GoTo(WayPoint	pos2)
+	public virtual	bool	GoTo(WayPoint	pos2)
 	{
 		WayPoint	pos1	=	currentPosition;
 		path	=	WayPointsController.instance.GetShortestPath(pos1, pos2);
@@ -286,7 +286,7 @@ public class Worker : Unit {
 		}else
 		Run(building, false);
 		return false;}
-	public override	bool	Run(Building building, bool work)
+	public virtual	bool	Run(Building building, bool work)
 	{
 		WayPoint	pos1	=	currentPosition;
 		WayPoint	pos2	=	building.ConnectedPoint;
@@ -376,7 +376,7 @@ public class Worker : Unit {
 		
 		return false;
 	}
-	public override bool		_Run(WayPoint	pos2)	{	return Run(BuildingsController.instance.GetConnected(pos2)[0]);}
+	public virtual bool		_Run(WayPoint	pos2)	{	return Run(BuildingsController.instance.GetConnected(pos2)[0]);}
 	public override IEnumerator TargetRaeched(){
 		if(targetPosition != null && targetPosition == LevelController.instance.WayOut){
 			if(windowWinner.instance.windowState == WindowState.closed){
@@ -429,7 +429,7 @@ public class Worker : Unit {
 	
 	}
 	
-	public override void	SpeakAnim()
+	public virtual void	SpeakAnim()
 	{	
 		anim.Play("Idle1");
 		_unitState		=	UnitState.Undefined;

@@ -21,7 +21,7 @@ public class NeutralStone : Building, INeutral {
 		Level= 0;
 		AccessLevels= new int[2] {0, 1};
 	}
-	public override NeutralStone.StoneType stoneType {
+	public virtual NeutralStone.StoneType stoneType {
 		get { return _stoneType; }
 		set {
 			_stoneType= value;

@@ -46,7 +46,7 @@ public class NeutralTotem : Building, INeutral {
 			yield return null;
 		}
 	}
-	public override NeutralTotem.TotemType totemType {
+	public virtual NeutralTotem.TotemType totemType {
 		get {
 			return _totemType;	
 		}
@@ -154,7 +154,7 @@ public class NeutralTotem : Building, INeutral {
 			door.CheckDoor();
 		}
 	}
-	public override IEnumerator AerinWait() {
+	public virtual IEnumerator AerinWait() {
 		Aerin a= UnitsController.instance.MyAerin;
 		
 		// stop Aerin on Totem and wait for a someone turn
@@ -173,7 +173,7 @@ public class NeutralTotem : Building, INeutral {
 			yield break;
 		}
 	}
-	public override IEnumerator GriffinWait() {
+	public virtual IEnumerator GriffinWait() {
 		Gryphon g= UnitsController.instance.MyGryphon;
 		
 		// stop Griffin on Totem and wait for a some one turn
@@ -192,7 +192,7 @@ public class NeutralTotem : Building, INeutral {
 			yield break;
 		}
 	}
-	public override IEnumerator HealerWait () {
+	public virtual IEnumerator HealerWait () {
 		Healer h= UnitsController.instance.MyHealer;
 		
 		// stop Healer on Totem and wait for a some one turn
@@ -211,7 +211,7 @@ public class NeutralTotem : Building, INeutral {
 			yield break;
 		}
 	}
-	public override IEnumerator WorkerWait (Worker worker) {
+	public virtual IEnumerator WorkerWait (Worker worker) {
 		while(worker.CurrentState==Worker.UnitState.Totem && !UnitsController.instance.buildingStackGet())
 		yield return null;
 		

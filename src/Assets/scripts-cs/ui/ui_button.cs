@@ -21,8 +21,8 @@ public class ui_button : MonoBehaviour {
 	public virtual void Start () {
 		cl = (clickable)this.GetComponent(typeof(clickable));
 		if(cl) {
-			cl.OnDown = btnDown;
-			cl.OnUp = btnUp;
+			cl.OnDown = delegate { btnDown(); };
+			cl.OnUp = delegate { btnUp(); };
 		}
 	}
 	

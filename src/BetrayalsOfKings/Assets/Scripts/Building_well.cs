@@ -165,7 +165,7 @@ public class Well : Building, IResourceGenerator
         return timer >= Economics.well_generate_time[Level];
     }
 
-    public override int ResourceGet()
+    public virtual int ResourceGet()
     {
         if (Level == 0)
             return 0;

@@ -17,7 +17,7 @@ public class NeutralDarkCrystall : Building, INeutral
         anim = true;
         StartCoroutine(Animate());
     }
-    public override IEnumerator Animate()
+    public virtual IEnumerator Animate()
     {
         tk2dSprite light = (tk2dSprite)transform.FindChild("Worked/light").GetComponent(typeof(tk2dSprite));
         while (anim)

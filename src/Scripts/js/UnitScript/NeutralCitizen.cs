@@ -14,7 +14,7 @@ public class NeutralCitizen : Building, INeutral
 	public NeutralCitizen()
 	{
 	}
-	public override bool FirstAerinPass
+	public virtual bool FirstAerinPass
 	{
 		get
 		{

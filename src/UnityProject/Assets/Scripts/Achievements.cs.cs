@@ -641,7 +641,7 @@ public class Achievements : MonoBehaviour
 	public void OpenFromMap(){
 		if(AchievementsBlock) return;
 		
-		btnMenu.FindChild("box").GetComponent<clickable>().OnClick = MapOpen;
+		btnMenu.FindChild("box").GetComponent<clickable>().OnClick = delegate { MapOpen(); };
 		
 		transform.GetChild(0).active = true;
 		ResetFigures();

@@ -32,7 +32,7 @@ public override void  UpdateSelect (){
 	}
 }
 
-public override void  GoAway (){
+public virtual void  GoAway (){
 	transform.FindChild("ModelHolder").GetChild(0).animation.Play("away");
 	BuildingsController.instance.Delete(this);
 }

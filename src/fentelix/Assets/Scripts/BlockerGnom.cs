@@ -14,7 +14,7 @@ public override void  Initialize (){
 	Level = 0;
 	LevelMax = 1;
 }
-public override void  AttackAnim() {
+public virtual void  AttackAnim() {
 	(transform.GetComponentInChildren(typeof(Animator)) as Animator).Play("attack");
 }
 public override void  AerinReached (){

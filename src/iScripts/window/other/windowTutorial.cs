@@ -12,18 +12,18 @@ public class windowTutorial: ui_window {
 	public override void Awake () {
 		instance = this;
 		clickable _btn = (clickable)transform.FindChild("window/header/button_x").GetComponent(typeof(clickable));
-		_btn.OnClick = Close;
+		_btn.OnClick = delegate { Close(); };
 		_btn.OnIn = btnIn;
-		_btn.OnOut = btnOut;
+		_btn.OnOut = delegate { btnOut(); };
 
 		checkbox = transform.FindChild("window/content/dontshow/cb");
 		_btn = (clickable)checkbox.GetComponent(typeof(clickable));
 		_btn.OnIn = btnIn;
-		_btn.OnOut = btnOut;
-		_btn.OnClick = Switch;
+		_btn.OnOut = delegate { btnOut(); };
+		_btn.OnClick = delegate { Switch(); };
 	}
 
-	public override void btnIn (GameObject ob) {
+	public virtual void btnIn (GameObject ob) {
 		if(btn) btnOut();
 		btn = ob.transform;
 		tk2dSprite sp = (tk2dSprite)btn.FindChild("hl").GetComponent(typeof(tk2dSprite));
@@ -32,7 +32,7 @@ public class windowTutorial: ui_window {
 		sp.color = col;
 	}
 
-	public override void btnOut () {
+	public virtual void btnOut () {
 		tk2dSprite sp = (tk2dSprite)btn.FindChild("hl").GetComponent(typeof(tk2dSprite));
 		Color col = sp.color;
 		col.a = 0;
@@ -40,12 +40,12 @@ public class windowTutorial: ui_window {
 		btn = null;
 	}
 
-	public override void Switch() {
+	public virtual void Switch() {
 		Tutorial.instance.dontshowagain = !Tutorial.instance.dontshowagain;
 		Check();
 	}
 	
-	public override void Check() {
+	public virtual void Check() {
 		checkbox.FindChild("on").active = Tutorial.instance.dontshowagain;
 		checkbox.FindChild("off").active = !Tutorial.instance.dontshowagain;
 	}

@@ -12,7 +12,7 @@ public class windowTutorialBrif: ui_window {
 
 	public override void Start () {
 		clickable btn = (clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable));
-		btn.OnClick = Ok;
+		btn.OnClick = delegate { Ok(); };
 	}
 
 	public override void Show () {

@@ -16,9 +16,9 @@ public class windowWinner : ui_window {
 	public override void Start () {
 		clickable btn;
 		btn = (clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable));
-		btn.OnClick = Ok;
+		btn.OnClick = delegate { Ok(); };
 		btn = (clickable)transform.FindChild("window/footer/button_replay").GetComponent(typeof(clickable));
-		btn.OnClick = Restart;
+		btn.OnClick = delegate { Restart(); };
 	}
 
 	public override void Restart () {

@@ -163,7 +163,7 @@ public class MainBuilding : Building
         _addunit();
     }
 
-    public override void _addunit(){
+    public virtual void _addunit(){
         var bonusWorker = BonusController.instance.bonusWorker ? 1 : 0;
         if (UnitsController.instance.Workers.Length-bonusWorker < Level){
 
@@ -182,12 +182,12 @@ public class MainBuilding : Building
 
     }
 
-    public override int WorkerAmount
+    public virtual int WorkerAmount
     {
         get{ return Level; }
     }
 
-    public override void ResourceFly(bool inc, int  resType, int amount)
+    public virtual void ResourceFly(bool inc, int  resType, int amount)
     {
         StartCoroutine(UIAnim.instance.ResourceFly(inc, resType, amount, this, false));
     }

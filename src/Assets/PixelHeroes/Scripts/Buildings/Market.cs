@@ -77,7 +77,7 @@ public class Market : Building, INeutral
         return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
     }
 
-    public override int[] NeedToExchange()
+    public virtual int[] NeedToExchange()
     {
         return new int[]{0,0,4,0};
     }

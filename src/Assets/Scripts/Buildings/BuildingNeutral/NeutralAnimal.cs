@@ -40,7 +40,7 @@ public class NeutralAnimal : Building
   StartCoroutine(RandomAnim());
  }
 
- public override AnimalType CurrentAnimalType
+ public virtual AnimalType CurrentAnimalType
  {
   get { return _currentAnimalType; }
   set
@@ -67,7 +67,7 @@ public class NeutralAnimal : Building
  }
  #endregion
  #region ANIMAITON
- public override IEnumerator RandomAnim()
+ public virtual IEnumerator RandomAnim()
  {
   while (true)
   {

@@ -31,7 +31,7 @@ public class NeutralDoor : Building, INeutral
   if (Level == 1)
    ((Animation)GetComponentInChildren(typeof(Animation))).Play();
  }
- public override void CheckDoor()
+ public virtual void CheckDoor()
  {
   if (showcutscene) return;//уже показывали cutscene, хватит
 
@@ -43,7 +43,7 @@ public class NeutralDoor : Building, INeutral
    StartCoroutine(ShowCutScene());
   }
  }
- public override IEnumerator ShowCutScene()
+ public virtual IEnumerator ShowCutScene()
  {
   showcutscene = true;
   CinemaController.instance.Show("opendoor");

@@ -45,7 +45,7 @@ public class NeutralGate : Building, INeutral
 
  #region MESSAGES
  #region ONOPEN
- public override void ShowCutScene()
+ public virtual void ShowCutScene()
  {
   showcutscene = true;
   CinemaController.instance.Show("killallmonsters");

@@ -57,7 +57,7 @@ public class NeutralRedDragon : Building, INeutral{
 		base.GryphonFinished ();
 	}
 	
-	public override void KillTroll(WayPoint wp){
+	public virtual void KillTroll(WayPoint wp){
 		this.waypoints.Add(wp);
 		
         _trollKilled++;
@@ -69,20 +69,20 @@ public class NeutralRedDragon : Building, INeutral{
 		}
     }
 
-    public override IEnumerator ShowDialogue()
+    public virtual IEnumerator ShowDialogue()
     {
         yield return new WaitForSeconds(7);
         Dialogue.instance.Show("L39_dragon");
     }
 	
-	public override IEnumerator RandomFlyIn (){
+	public virtual IEnumerator RandomFlyIn (){
 		yield return new WaitForSeconds(3);
 		int rand = (int)(Random.value*this.waypoints.length);
 		this.FlyIn(((WayPoint)(this.waypoints[rand])));
 		this.waypoints.RemoveAt(rand);
 	}
 
-	public override void FlyIn (WayPoint wp){
+	public virtual void FlyIn (WayPoint wp){
 		this.transform.FindChild("ModelHolder").active = true;
 		this.WaitingFor = (Unit)null;
 		this.ConnectedPoint = wp;
@@ -92,7 +92,7 @@ public class NeutralRedDragon : Building, INeutral{
 		this.StartCoroutine(IdleAnim());
 	}
 	
-	public override void FlyOut(){
+	public virtual void FlyOut(){
 		this._isKilled = true;
 		bgMusic.inst.playforce("dragonfly");
 		((Animation)this.transform.GetComponentInChildren(typeof(Animation))).Play("dragon_away");
@@ -111,7 +111,7 @@ public class NeutralRedDragon : Building, INeutral{
 		}
 	}
 	
-	public override IEnumerator IdleAnim(){
+	public virtual IEnumerator IdleAnim(){
 		yield return new WaitForSeconds(2);
 		((Animation)this.transform.GetComponentInChildren(typeof(Animation))).Play("dragon_idle");
 	}
@@ -120,7 +120,7 @@ public class NeutralRedDragon : Building, INeutral{
 		return this._timeToUpgrade;
 	}
 	
-	public override bool IsKilled{ 
+	public virtual bool IsKilled{ 
 		get {return this._isKilled;} 
 	}
 	

@@ -27,7 +27,7 @@ public class NeutralSnail : Building, INeutral
 		AccessLevels = new int[]{0, 1};
 	}
 	
-	public override void  UpdateLeafs()
+	public virtual void  UpdateLeafs()
 	{
         NeutralSnailPlace[] bp = FindObjectsOfType(typeof(NeutralSnailPlace)) as NeutralSnailPlace[];
 		win = true;

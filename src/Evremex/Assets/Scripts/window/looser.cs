@@ -30,7 +30,7 @@ public class windowLooser : ui_window {
 		Hide();
 	}
 	
-	public override void Menu() {
+	public virtual void Menu() {
 		StartCoroutine(fade.instance.In(iUI.instance.MenuOpen));
 		Hide();
 	}

@@ -56,18 +56,18 @@ public class windowMode : ui_window {
 		}
 	}
 	
-	public override void SetSelectedMode() {
+	public virtual void SetSelectedMode() {
 		LevelController.instance.Mode = mode;
 	}
 	
-	public override void UpdateSelect() {
+	public virtual void UpdateSelect() {
 		float y = transform.FindChild("window/content/mode" + mode).localPosition.y - 15;
 		Vector3 pos = select.localPosition;
 		pos.y = y;
 		select.localPosition = pos;
 	}
 	
-	public override void Select(GameObject ob) {
+	public virtual void Select(GameObject ob) {
 		mode = int.Parse(ob.name.Substring(4));
 		UpdateSelect();
 	}

@@ -34,7 +34,7 @@ public class windowNewPlayer : ui_window {
 		base.Show();
 	}
 	
-	public override void ShowCapital() {
+	public virtual void ShowCapital() {
 		EnterCapital = true;
 		Show();
 	}
@@ -74,7 +74,7 @@ public class windowNewPlayer : ui_window {
 		Hide();
 	}
 	
-	public override void InputText() {
+	public virtual void InputText() {
 		if (Input.inputString.Length > 0) {
 			if (!keyPressed && !Input.GetKey(KeyCode.KeypadEnter) && !Input.GetKey(KeyCode.Return)) {
 				keyPressed = true;
@@ -98,7 +98,7 @@ public class windowNewPlayer : ui_window {
 		}
 	}
 	
-	public override IEnumerator Cursor() {
+	public virtual IEnumerator Cursor() {
 		while (windowState != WindowState.closing) {
 			InputText();
 			text.text = inputText; text.Commit();

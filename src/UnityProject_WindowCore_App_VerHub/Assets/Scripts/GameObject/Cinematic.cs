@@ -35,14 +35,14 @@ public class Cinematic : MonoBehaviour {
 		btn = null;
 		btn = (clickable) transform.FindChild("back/btnNext").GetComponent(typeof(clickable));
 		btn.OnIn = btnIn;
-		btn.OnOut =  btnOut;
-		btn.OnClick = btnNext;
+		btn.OnOut = delegate { btnOut(); };
+		btn.OnClick = delegate { btnNext(); };
 			
 		btn = null;
 		btn = (clickable) transform.FindChild("back/btnSkip").GetComponent(typeof(clickable));
 		btn.OnIn = btnIn;
-		btn.OnOut = btnOut;
-		btn.OnClick = btnSkip;
+		btn.OnOut = delegate { btnOut(); };
+		btn.OnClick = delegate { btnSkip(); };
 	}
 	public virtual void btnIn (GameObject ob)
 	{

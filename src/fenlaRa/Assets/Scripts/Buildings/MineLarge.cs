@@ -77,7 +77,7 @@ public class MineLarge : Building, IResourceStorage {
 		return amount>0;
 	}
 
-	public override int ResourceGet ()
+	public virtual int ResourceGet ()
 	{
 		int amt;
 		if (Level == 0) amt = 0;

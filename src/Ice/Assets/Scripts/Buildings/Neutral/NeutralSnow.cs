@@ -19,7 +19,7 @@ public class NeutralSnow : Building, INeutral
 		AccessLevels = new int[]{0,1};
 		Level = 0;
 	}
-	public override bool stoneblocker {
+	public virtual bool stoneblocker {
 		get {
 			return _stoneblocker;
 		}
@@ -28,7 +28,7 @@ public class NeutralSnow : Building, INeutral
 			transform.FindChild("Broken/stone").active = _stoneblocker;
 		}
 	}
-	public override bool lavina {
+	public virtual bool lavina {
 		get {
 			return _lavina;
 		}
@@ -40,7 +40,7 @@ public class NeutralSnow : Building, INeutral
 		}
 	}
 	
-	public override IEnumerator AnimLavina ()
+	public virtual IEnumerator AnimLavina ()
 	{
 		transform.FindChild("lavina").active = true;
 		yield return new WaitForSeconds(3.1f);
@@ -84,7 +84,7 @@ public class NeutralSnow : Building, INeutral
 		}
 		return UnityRuntimeServices.EmptyEnumerator;
 	}
-	public override IEnumerator del()
+	public virtual IEnumerator del()
 	{
 		yield return null;
 		BuildingsController.instance.Delete(this, true);

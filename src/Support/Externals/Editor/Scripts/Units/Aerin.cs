@@ -76,7 +76,7 @@ public class Aerin : Unit
 		}
 	}
 	
-	override public UnitState CurrentState
+	virtual public UnitState CurrentState
 	{
 		get	{	return _unitState; }
 		set
@@ -250,7 +250,7 @@ public class Aerin : Unit
 			this.transform.FindChild("ModelHolder").localEulerAngles = new Vector3(0, 180, 0);
 	}
 	
-	public override bool GoTo(WayPoint pos2)
+	public virtual bool GoTo(WayPoint pos2)
 	{
 		WayPoint pos1 = currentPosition;
 		
@@ -334,7 +334,7 @@ public class Aerin : Unit
 		return false;
 	}
 	
-	 public override bool Run (WayPoint pos2)
+	 public virtual bool Run (WayPoint pos2)
 	 {
 		WayPoint pos1 = currentPosition;
 	

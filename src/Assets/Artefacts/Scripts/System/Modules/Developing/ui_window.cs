@@ -181,7 +181,7 @@ public class ui_window : MonoBehaviour
 		_windowState = WindowState.opened;
 		if( createFade )
 		if( _fadeClick != null )
-			c.OnClick = _fadeClick;
+			c.OnClick = new clickable.ClickEvent(_fadeClick);
 		else
 			c.OnClick = null;
 		OnWindowShowEnd();
@@ -234,6 +234,22 @@ public class ui_window : MonoBehaviour
     public virtual void OnWindowHideEnd()
     {
     }
+
+    // What the windows answer: their buttons, their item screens and their show animations.
+    public virtual void Awake() { }
+    public virtual void Start() { }
+    public virtual void Show(string item) { }
+    public virtual void Ok() { }
+    public virtual void Cancel() { }
+    public virtual void Close() { }
+    public virtual void Map() { }
+    public virtual void Restart() { }
+    public virtual void LoadLevel() { }
+    public virtual void GameMode() { }
+    public virtual void SetScreen(string i) { }
+    public virtual IEnumerator _OnShow() { yield break; }
+    public virtual IEnumerator Shake() { yield break; }
+    public virtual IEnumerator FireWorks() { yield break; }
     
     
     

@@ -31,10 +31,10 @@ public class windowAchivments : ui_window
 			return;
 		
 		clickable buttonOk = (clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable)); 
-		buttonOk.OnClick = Close;
+		buttonOk.OnClick = delegate { Close(); };
 
 		slider = (dragable)transform.FindChild("window/content/slider").GetComponent(typeof(dragable));
-		slider.OnDrag = Drag;
+		slider.OnDrag = delegate(Vector3 v) { Drag(v); };
 		pin = slider.transform.FindChild("pin");
 		scroll = transform.FindChild("window/content/List/ScrollPanel");
 	}

@@ -26,9 +26,9 @@ public class windowAreYou : ui_window
 			return;
 		
 		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = 
-		Ok;
+		delegate { Ok(); };
 		((clickable)transform.FindChild("window/footer/button_cancel").GetComponent(typeof(clickable))).OnClick = 
-		Cancel;
+		delegate { Cancel(); };
 	}
 	
 	

@@ -133,7 +133,7 @@ public class NeutralLighthouse : Building {
 		Rainfall.instance.StopFog();
 	}
 	
-	public override IEnumerator AnimLight () {
+	public virtual IEnumerator AnimLight () {
 		
 		((ParticleSystem)ObjectLevels[3].GetComponentInChildren(typeof(ParticleSystem))).Play();
 		

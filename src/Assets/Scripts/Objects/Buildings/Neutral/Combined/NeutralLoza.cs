@@ -52,7 +52,7 @@ public class NeutralLoza : Building, INeutral {
 		}
 	}
 	
-	public override NeutralLoza.LozaType lozaType {
+	public virtual NeutralLoza.LozaType lozaType {
 		get {
 			return this._lozaType;
 		}

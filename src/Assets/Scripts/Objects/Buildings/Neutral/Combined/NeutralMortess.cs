@@ -59,14 +59,14 @@ public class NeutralMortess : Building, INeutral {
 		StartCoroutine(MortessFX());
 	}
 	
-	public override IEnumerator MortessFX () {
+	public virtual IEnumerator MortessFX () {
 		transform.FindChild("mortessa_death_particle").particleSystem.Play();
 		yield return new WaitForSeconds(2);
 		BuildingsController.instance.Delete(this);
 		Cutscenes.instance.Play("L40_finish");
 	}
 		
-	public override void CheckPylons ()
+	public virtual void CheckPylons ()
 	{
 		Transform effect = LevelController.instance.transform.FindChild("Map/Level40/energy_shield_effect");
 		                                           

@@ -7,7 +7,7 @@ public class BlockerBridge : Building, IBlocker
 	// specific
 	private int _bridgetype = 0;
 	private int _timeToRemove = 0;
-	public override int BridgeType{
+	public virtual int BridgeType{
 		get{
 			return _bridgetype;
 		}

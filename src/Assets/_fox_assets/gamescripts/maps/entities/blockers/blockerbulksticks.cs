@@ -7,7 +7,7 @@ public class BlockerBulkSticks : Building, IBlocker, IResource
 	// specific
 	private int _timeToRemove = 0;
 	private int _treetype = 0;
-	public override int TreeType{
+	public virtual int TreeType{
 		get{
 			return _treetype;
 		}

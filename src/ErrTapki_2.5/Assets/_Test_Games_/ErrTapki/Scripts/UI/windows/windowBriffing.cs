@@ -11,7 +11,7 @@ public class windowBriffing : ui_window {
 		instance = this;
 	}
 	override public void Start(){
-		(transform.FindChild("window/footer/button").GetComponent(typeof(clickable)) as clickable).OnClick = Ok;
+		(transform.FindChild("window/footer/button").GetComponent(typeof(clickable)) as clickable).OnClick = delegate { Ok(); };
 	}
 	override public void Show(){
 		clickManager.instance.Lock(transform);
@@ -52,7 +52,7 @@ public class windowBriffing : ui_window {
 	override public void Ok(){
 		Hide();
 	}
-	override public void BonusIn(GameObject ob){											
+	virtual public void BonusIn(GameObject ob){											
 		tk2dTextMesh tm = info.FindChild("text").GetComponent(typeof(tk2dTextMesh)) as tk2dTextMesh;
 		string bi = "bonus_info."+BonusController.instance.Bonuses[(int.Parse(ob.name.Substring(3))-1)].Type;
 		tm.text = LanguageManager_js.GetText(bi);
@@ -60,7 +60,7 @@ public class windowBriffing : ui_window {
 		info.position = info.position = new Vector3(ob.transform.position.x,info.position.y,info.position.z);
 		info.active = true;	
 	}
-	override public void BonusOut(GameObject ob){	
+	virtual public void BonusOut(GameObject ob){	
 		info.active = false;
 	}
 }

@@ -12,7 +12,7 @@ public class windowCredits : ui_window {
 	}
 	override public void Start(){
 		if(!Application.isPlaying)return;
-		(transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable)) as clickable).OnClick = Ok;
+		(transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable)) as clickable).OnClick = delegate { Ok(); };
 		
 	}
 	override public void Show(){

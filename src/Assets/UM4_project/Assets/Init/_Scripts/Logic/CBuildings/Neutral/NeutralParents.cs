@@ -28,7 +28,7 @@ public class NeutralParents : Building, INeutral
 		StartCoroutine(AnimFog());
 	}
 	
-	public override IEnumerator  AnimFog ()
+	public virtual IEnumerator  AnimFog ()
 	{
 		foging = true;
 		

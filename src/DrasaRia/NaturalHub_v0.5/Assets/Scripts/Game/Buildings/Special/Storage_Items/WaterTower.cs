@@ -64,7 +64,7 @@ public class WaterTower : Building, IResourceStorage
 	public override int GetAmount (){ return amount; }
 	public override void SetAmount(int value){amount = value; Level = amount == 0 ? 0 : 1;	}
 	public override bool ResourceAvailable(){ return amount > 0;}
-	public override int ResourceGet ()
+	public virtual int ResourceGet ()
 	{
 		return Level != 0? Gather(Economics.watertower_generate) : 0;
 	}

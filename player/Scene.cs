@@ -1,0 +1,173 @@
+// The first scene as Unity would load it: the objects that carry the game's scripts, in the order and with the
+// active flags that the code expects (notes: "Boot sequence", "Ordering hazards"), and the prefab references that
+// the scene sets on them. Everything else the scripts look up under these objects is a blank placeholder that the
+// engine stand-in makes on demand.
+using System;
+using UnityEngine;
+using UnityEngine.Host;
+
+public partial class GamePlayer
+{
+	static readonly string[] Windows = {
+		"windowNewPlayer", "windowProfiles", "windowTableOfRecords", "windowTutorial", "windowBriffing", "windowWinner",
+		"windowItem", "windowItem2", "windowLooser", "windowInGameMenu", "windowOptions", "windowMode", "windowAchivments",
+		"windowAreYou", "windowHelp", "windowReplay", "windowCredits", "windowCrystall", "windowTutorialBrif" };
+
+	static readonly string[] Actors = { "worker", "healer", "aerin", "gryphon", "mortess", "troll", "ship", "evilant" };
+	static readonly Type[] ActorTypes = { typeof(Worker), typeof(Healer), typeof(Aerin), typeof(Gryphon), typeof(Mortessa), typeof(Troll), typeof(Ship), typeof(EvilAnt) };
+
+	public void Boot()
+	{
+		Engine.Reset();
+		Engine.BeginScene();
+		BuildScene();
+		Engine.EndScene();
+		Engine.Frame();
+	}
+
+	static GameObject Obj(string path, bool active = true)
+	{
+		GameObject go = Engine.FindPath(path);
+		if (go == null)
+		{
+			int cut = path.LastIndexOf('/');
+			go = new GameObject(path.Substring(cut + 1));
+			if (cut > 0) go.transform.parent = Obj(path.Substring(0, cut)).transform;
+		}
+		go.SetActive(active);
+		return go;
+	}
+
+	static T Add<T>(string path) where T : Component { return (T)Obj(path).AddComponent(typeof(T)); }
+
+	static GameObject Prefab(string path) { return (GameObject)Resources.Load("Prefabs/" + path, typeof(GameObject)); }
+
+	static void BuildScene()
+	{
+		// cameras and input
+		Add<clickManager>("2D");
+		foreach (var cam in new[] { "2D/cam_main", "2D/cam_ui", "2D/cam_scroll", "2D/cam_scroll_2" })
+		{
+			Add<Camera>(cam);
+			Add<tk2dCamera>(cam);
+		}
+		Add<Time2>("Time2");
+		Add<ui_helper>("ui_helper");
+		Add<SoundManager>("SoundManager");
+		Add<bgMusic>("SoundManager");
+		Add<Localization>("Localization");
+		Add<Players>("Players").UserInfo = Prefab("UI/UserInfo");
+		Add<Loader>("Loader");
+		Obj("cursor/cursors");
+		var pointer = Add<cursor>("cursor");
+		foreach (var state in new[] { "arrow", "hammer", "hand", "aerin", "healer", "gryphon" })
+			typeof(cursor).GetField("texture_" + state).SetValue(pointer, Resources.Load("cursors/" + state, typeof(Texture2D)));
+		pointer.texture = pointer.texture_arrow;
+		Add<MeshRenderer>("fade");
+		Add<tk2dSlicedSprite>("fade");
+		Add<fade>("fade");
+
+		// the in-game interface; the savegame is the tree of UserSettings, so the mode, the gold leaves and the
+		// tutorial flags of iUI go with it
+		Obj("UI/root");
+		var ui = Add<iUI>("UI");
+		foreach (var icon in new[] { "icon_repair", "icon_upgrade", "icon_time", "icon_progress", "icon_check", "icon_task", "icon_pers" })
+			typeof(iUI).GetField(icon).SetValue(ui, Prefab("UI/" + icon));
+		ui.ResDropped_Prefab = Prefab("UI/ResDropped");
+		var bonus = Add<BonusController>("UI");
+		bonus.BonusPrefab = Prefab("UI/Bonus");
+		Add<UserSettings>("UI");
+		Add<Tutorial>("UI/root/tutorial");
+		Add<Dialogue>("UI/root/cinema_bottom/dialogue");
+		Add<Tasks>("UI/root/tasks").TaskPrefab = Prefab("UI/Task");
+		Obj("UI/root/inventory/itemInfo");
+		var inventory = Add<Inventory>("UI/root/inventory/items");
+		inventory.ItemPrefab = Prefab("UI/Item");
+		inventory.timerPrefab = Prefab("UI/ItemTimer");
+		foreach (var item in new[] {
+			"ItemPosoh1Prefab:posoh1", "ItemPosoh2Prefab:posoh2", "ItemPosoh3Prefab:posoh3", "ItemPosoh4Prefab:posoh4",
+			"ItemPosoh5Prefab:posoh5", "ItemPotionPrefab:potion", "ItemPotion2Prefab:potion2", "ItemSeedPrefab:seed",
+			"ItemCrystallPrefab:crystall", "ItemEggPrefab:egg", "ItemHandlePrefab:handle", "ItemLavaPrefab:lava",
+			"ItemKeyPrefab:key", "Item_ScarecrowPunpkin_Prefab:scarecrow_pumpkin", "Item_ScarecrowRag_Prefab:scarecrow_rag",
+			"Item_ScarecrowRake_Prefab:scarecrow_rake", "Item_Grass_Prefab:grass", "ItemGlass1:glasses_g1",
+			"ItemGlass2:glasses_g2", "ItemGlassop:glasses_op", "ItemGlass:glasses", "ItemHummer:hummer", "ItemFakel:fakel",
+			"ItemTea:tea", "ItemGateKey:gatekey", "ItemLeaf:leaf", "ItemLuten:luten" })
+		{
+			var pair = item.Split(':');
+			typeof(Inventory).GetField(pair[0]).SetValue(inventory, Prefab("UI/Items/" + pair[1]));
+		}
+		Obj("UI/root/uianim/root");
+		var anim = Add<UIAnim>("UI/root/uianim");
+		anim.prefabResourceInc = Prefab("UI/ResourceInc");
+		anim.prefabGoldInc = Prefab("UI/GoldInc");
+		anim.prefabGryphonAttackAdd = Prefab("UI/GryphonAttackAdd");
+		anim.prefabMessage = Prefab("UI/Message");
+
+		// the windows: each keeps its `window` child closed until it is shown
+		foreach (var name in Windows)
+		{
+			Obj("UI_windows/" + name + "/window", false);
+			Obj("UI_windows/" + name).AddComponent(Type.GetType(name + ", Assembly-CSharp"));
+		}
+		((windowTableOfRecords)Obj("UI_windows/windowTableOfRecords").GetComponent(typeof(windowTableOfRecords))).RecPrefab = Prefab("UI/Rec");
+
+		// the full-screen pages
+		Add<AudioSource>("Intro");
+		Obj("Intro/btn", false);
+		Obj("Intro/bottom", false);
+		Obj("Menu/back");
+		var menu = Add<MenuController>("Menu");
+		menu.showLogo = true;
+		menu.intro = new MovieTexture();
+		menu.outro = new MovieTexture();
+		Obj("Menu", false);
+		Obj("Map/Screen", false);
+		Add<MapController>("Map");
+		Add<MapScroll>("Map/Screen");
+		Obj("Loading/back", false);
+		Add<Loading>("Loading");
+		Obj("Cinematic/back", false);
+		Add<Cinematic>("Cinematic");
+		Obj("Capital/back", false);
+		Add<Capital>("Capital");
+		Obj("Survey/back", false);
+		Add<Survey>("Survey");
+		Add<Rainfall>("Rainfall");
+		Add<CutscenesEvents>("Cutscenes/L40");
+		Add<Cutscenes>("Cutscenes");
+
+		// the level: its controllers, the map's special nodes and the cinema actors
+		var level = Obj("Level", false);
+		level.transform.localPosition = new Vector3(683, 384, 0);
+		Add<LevelController>("Level");
+		Add<tk2dCameraAnchor>("Level");
+		var buildings = Add<BuildingsController>("Level/Buildings");
+		buildings.fx_resource_pickup = Prefab("UI/fx_resource_pickup");
+		buildings.fx_repair_particle = Prefab("UI/fx_repair_particle");
+		buildings.fx_delete_block_particle = Prefab("UI/fx_delete_block_particle");
+		var units = Add<UnitsController>("Level/Units");
+		foreach (var unit in new[] { "worker", "aerin", "gryphon", "healer", "mortessa", "ship", "troll", "evilant" })
+			typeof(UnitsController).GetField(unit + "Prefab").SetValue(units, Prefab("Units/" + unit));
+		units.fx_aerin = Prefab("Units/fx_aerin");
+		units.fx_healer = Prefab("Units/fx_healer");
+		Add<WayPointsController>("Level/WayPoints").mat = (Material)Resources.Load("Materials/path", typeof(Material));
+		Add<DecorsController>("Level/Decors");
+		for (int i = 0; i < Actors.Length; i++) Add<Component>("Level/CinemaUnits/actor_" + Actors[i], ActorTypes[i]);
+		var worker = Obj("Level/CinemaUnits/actor_worker");
+		Add<ParticleSystem>("Level/CinemaUnits/actor_worker/worker_speedup_particles");
+		Add<Animation>("Level/CinemaUnits/actor_worker/ModelHolder/elf_worker");
+		var w = (Worker)worker.GetComponent(typeof(Worker));
+		foreach (var part in new[] { "flask", "axe", "crystals", "water", "wood", "food" })
+			typeof(Worker).GetField(part).SetValue(w, Obj("Level/CinemaUnits/actor_worker/ModelHolder/elf_worker/" + part).transform);
+		Add<Animator>("Level/CinemaUnits/actor_troll/Worked/troll");
+		Add<CinemaController>("CinemaController");
+
+		Add<Achievements>("Achievements").fw = Prefab("UI/fw");
+		Add<EditorController>("Editor");
+		Obj("Editor", false);
+		// last: its Awake wakes the menu, the level and the editor, which need the objects above
+		Add<GameController>("GameController");
+	}
+
+	static Component Add<T>(string path, Type type) where T : Component { return Obj(path).AddComponent(type); }
+}

@@ -1,0 +1,1 @@
+public enum SoundType { Music, SFX, Voice }

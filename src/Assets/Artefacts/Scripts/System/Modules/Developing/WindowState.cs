@@ -1,0 +1,1 @@
+public enum WindowState { closed, opening, opened, closing }

@@ -1,0 +1,1 @@
+public enum AttachingState { undefined, TryToAttach, TryToDeattach }
