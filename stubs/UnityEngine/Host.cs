@@ -75,6 +75,7 @@ namespace UnityEngine.Host {
 			get { return objects.FindAll(go => !go.destroyed && go.tr.parentTr == null).ToArray(); }
 		}
 
+		// like GameObject.Find but also inactive, no placeholders; "name#k" is the k-th of same-named children
 		public static GameObject FindPath(string path) {
 			var steps = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 			if (steps.Length == 0) return null;
@@ -83,7 +84,10 @@ namespace UnityEngine.Host {
 				var t = go.tr;
 				for (int i = 1; i < steps.Length && t != null; i++) {
 					Transform next = null;
-					foreach (var c in t.children) if (c.go.name == steps[i]) { next = c; break; }
+					string name = steps[i];
+					int k = 0, hash = name.LastIndexOf('#');
+					if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash); else k = 0;
+					foreach (var c in t.children) if (c.go.name == name && k-- == 0) { next = c; break; }
 					t = next;
 				}
 				return t != null ? t.go : null;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Mathf, Random (seeded, reset with the world), AnimationCurve (linear between keys),
-// Keyframe, Color, Color32 and LayerMask.
+// Stand-in for UnityEngine.Mathf, Random (seeded anew with each world, as Unity seeds it at each start),
+// AnimationCurve (linear between keys), Keyframe, Color, Color32 and LayerMask.
 using System;
 
 namespace UnityEngine {
@@ -40,8 +40,8 @@ namespace UnityEngine {
 	}
 
 	public sealed class Random {
-		static System.Random rng = new System.Random(12345);
-		internal static void Reset() { rng = new System.Random(12345); }
+		static System.Random rng = new System.Random();
+		internal static void Reset() { rng = new System.Random(); }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (max - min) * (float)rng.NextDouble(); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
