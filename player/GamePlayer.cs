@@ -26,6 +26,7 @@ public partial class GamePlayer
 			case "mouse":
 				var xy = arg.Split(' ');
 				Engine.MousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+				if (pressed != null) Engine.SendMouseMessage(pressed, "OnMouseDrag");
 				Engine.Frame();
 				return "";
 			case "hover": Hover(Find(arg)); Engine.Frame(); return "";

@@ -103,6 +103,10 @@ public partial class GamePlayer
 		anim.prefabGryphonAttackAdd = Prefab("UI/GryphonAttackAdd");
 		anim.prefabMessage = Prefab("UI/Message");
 
+		// the options' volume sliders: a drag moves the pin, not the slider
+		foreach (var slider in new[] { "volume_music", "volume_sound", "volume_voice" })
+			Add<dragable>("UI_windows/windowOptions/window/content/sliders/" + slider + "/back").freezed = true;
+
 		// the windows: each keeps its `window` child closed until it is shown
 		foreach (var name in Windows)
 		{
@@ -110,6 +114,7 @@ public partial class GamePlayer
 			Obj("UI_windows/" + name).AddComponent(Type.GetType(name + ", Assembly-CSharp"));
 		}
 		((windowTableOfRecords)Obj("UI_windows/windowTableOfRecords").GetComponent(typeof(windowTableOfRecords))).RecPrefab = Prefab("UI/Rec");
+		Obj("UI_windows").transform.localPosition = new Vector3(683, 384, 0);	// in the middle of the screen
 
 		// the full-screen pages
 		Add<AudioSource>("Intro");
