@@ -118,6 +118,7 @@ public class windowOptions : ui_window {
 		} else if (config.FullScreen && !Screen.fullScreen) {
 			Screen.SetResolution(native.width, native.height, true);
 		}
+		bgMusic.inst.setVolMus();
 	}
 	virtual public void Check(GameObject ob) {
 		if ((ob.transform.parent).name=="fullscreen") {
