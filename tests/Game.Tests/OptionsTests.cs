@@ -103,4 +103,27 @@ public class OptionsTests
 		s.Restart().Do("wait 9\nclick Intro/btn\nwait 2");
 		Assert.Equal(1, LevelController.instance.Mode);
 	}
+
+	[Fact]
+	public void AModeChangedDuringALevelRestartsTheLevelInThatMode()
+	{
+		var s = Session.AtMenu();
+		s.Do("click Menu/back/buttons/btn_Play\nwait 1\nclick UI_windows/windowMode/window/content/mode3\nclick UI_windows/windowMode/window/footer/button_ok\nwait 3");
+		// L01: its opening pictures, the briefing, the pause overlay, the starting dialogue
+		s.Do("click Map/Screen/back/Buttons/L01\nwait 1\nclick Map/Screen/back/Buttons/L01\nwait 5\nclick Cinematic/back/btnSkip\nwait 10");
+		s.Do("click UI_windows/windowBriffing/window/footer/button\nwait 2\nclick UI/root/pause/collider\nwait 3\nclick UI/root/cinema_skip/btn\nwait 3");
+		Assert.True(Session.At("UI/root/resources_panel/timer/dividers/d1").activeSelf);
+		Assert.True(LevelController.instance.LevelTime > 0);
+
+		s.Do("click UI/root/resources_panel/btnPause\nwait 1\nclick UI_windows/windowInGameMenu/window/content/button_gamemode\nwait 1");
+		s.Do("click UI_windows/windowMode/window/content/mode1\nclick UI_windows/windowMode/window/footer/button_ok\nwait 1");
+		Assert.True(Session.Open("windowReplay"));
+		Assert.Equal(3, LevelController.instance.Mode);
+		s.Do("click UI_windows/windowReplay/window/footer/button_ok\nwait 5");
+		Assert.Equal(1, LevelController.instance.Mode);
+		Assert.Equal(0, LevelController.instance.LevelTime);
+		Assert.True(Session.Open("windowBriffing"));
+		Assert.False(Session.Open("windowInGameMenu"));
+		Assert.False(Session.At("UI/root/resources_panel/timer/dividers/d1").activeSelf);
+	}
 }
