@@ -9,7 +9,7 @@ using UnityEngine.Host;
 public partial class GamePlayer
 {
 	static readonly string[] Windows = {
-		"windowNewPlayer", "windowProfiles", "windowTableOfRecords", "windowTutorial", "windowBriffing", "windowWinner",
+		"windowNewPlayer", "windowProfiles", "windowTableOfRecords", "windowBriffing", "windowWinner",
 		"windowItem", "windowItem2", "windowLooser", "windowInGameMenu", "windowOptions", "windowMode", "windowAchivments",
 		"windowAreYou", "windowHelp", "windowReplay", "windowCredits", "windowCrystall", "windowTutorialBrif" };
 
@@ -78,6 +78,10 @@ public partial class GamePlayer
 		bonus.BonusPrefab = Prefab("UI/Bonus");
 		Add<UserSettings>("UI");
 		Add<Tutorial>("UI/root/tutorial");
+		// the tutorial's window sits in the tutorial panel: ShowWithoutFade wakes its parent's parent (the HUD root)
+		// and Tutorial.BuildingClick lets clicks inside the panel through
+		Obj("UI/root/tutorial/windowTutorial/window", false);
+		Add<windowTutorial>("UI/root/tutorial/windowTutorial");
 		Add<Dialogue>("UI/root/cinema_bottom/dialogue");
 		Add<Tasks>("UI/root/tasks").TaskPrefab = Prefab("UI/Task");
 		Obj("UI/root/inventory/itemInfo");
@@ -110,6 +114,15 @@ public partial class GamePlayer
 			Obj("UI_windows/" + name).AddComponent(Type.GetType(name + ", Assembly-CSharp"));
 		}
 		((windowTableOfRecords)Obj("UI_windows/windowTableOfRecords").GetComponent(typeof(windowTableOfRecords))).RecPrefab = Prefab("UI/Rec");
+		// the moon crystals' ring, which windowCrystall enumerates: r (the five joined) and 1..5, a crystal each; each with a highlight
+		Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/r");
+		Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/r/hl");
+		for (int n = 1; n <= 5; n++)
+		{
+			Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/" + n + "/crystal");
+			Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/" + n + "/crystal/hl");
+		}
+		Obj("UI_windows/windowCrystall/window", false);
 
 		// the full-screen pages
 		Add<AudioSource>("Intro");
@@ -128,8 +141,18 @@ public partial class GamePlayer
 		Add<Loading>("Loading");
 		Obj("Cinematic/back", false);
 		Add<Cinematic>("Cinematic");
+		// the Capital's 20 elements (the code enumerates their buttons) and the city's buildings they stand for
+		var city = new GameObject[20];
+		for (int i = 1; i <= 20; i++)
+		{
+			Add<BoxCollider>("Capital/back/ui/elements/img" + i + "/btn");
+			Add<clickable>("Capital/back/ui/elements/img" + i + "/btn");
+			Add<SpriteRenderer>("Capital/back/ui/elements/img" + i + "/icon");
+			city[i - 1] = Add<SpriteRenderer>("Capital/back/city/b" + i).gameObject;
+		}
+		Obj("Capital/back/ui/cost", false);
 		Obj("Capital/back", false);
-		Add<Capital>("Capital");
+		Add<Capital>("Capital").links = city;
 		Obj("Survey/back", false);
 		Add<Survey>("Survey");
 		Add<Rainfall>("Rainfall");
