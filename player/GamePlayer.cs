@@ -87,8 +87,8 @@ public partial class GamePlayer
 		if (pressed == null) return;
 		var go = pressed;
 		pressed = null;
-		Engine.SendMouseMessage(go, "OnMouseUp");
 		if (hovered == go) Engine.SendMouseMessage(go, "OnMouseUpAsButton");
+		Engine.SendMouseMessage(go, "OnMouseUp");
 	}
 
 	// The screen: the subtree at PATH with active flags and the texts of its text meshes.
