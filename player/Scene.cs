@@ -166,7 +166,11 @@ public partial class GamePlayer
 		Add<Capital>("Capital").links = city;
 		Obj("Survey/back", false);
 		Add<Survey>("Survey");
-		Add<Rainfall>("Rainfall");
+		var rain = Add<Rainfall>("Rainfall");	// a shower now and then, as the scene sets it
+		rain.min_raining_pause = 30;
+		rain.max_raining_pause = 60;
+		rain.min_raining_length = 10;
+		rain.max_raining_length = 20;
 		Add<CutscenesEvents>("Cutscenes/L40");
 		Add<Cutscenes>("Cutscenes");
 
