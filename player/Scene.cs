@@ -77,7 +77,9 @@ public partial class GamePlayer
 		var bonus = Add<BonusController>("UI");
 		bonus.BonusPrefab = Prefab("UI/Bonus");
 		Add<UserSettings>("UI");
-		Add<Tutorial>("UI/root/tutorial");
+		var tutorial = Add<Tutorial>("UI/root/tutorial");
+		tutorial.arrows = new Transform[3];
+		for (int i = 0; i < 3; i++) tutorial.arrows[i] = Obj("UI/root/tutorial/arrow" + i, false).transform;
 		Add<Dialogue>("UI/root/cinema_bottom/dialogue");
 		Add<Tasks>("UI/root/tasks").TaskPrefab = Prefab("UI/Task");
 		Obj("UI/root/inventory/itemInfo");
@@ -132,7 +134,11 @@ public partial class GamePlayer
 		Add<Capital>("Capital");
 		Obj("Survey/back", false);
 		Add<Survey>("Survey");
-		Add<Rainfall>("Rainfall");
+		var rain = Add<Rainfall>("Rainfall");
+		rain.min_raining_pause = 30;
+		rain.max_raining_pause = 60;
+		rain.min_raining_length = 10;
+		rain.max_raining_length = 20;
 		Add<CutscenesEvents>("Cutscenes/L40");
 		Add<Cutscenes>("Cutscenes");
 

@@ -1,5 +1,5 @@
 // Stand-in for tk2dBaseSprite (2D Toolkit): a sprite's state (collection, sprite id and name, color, scale, size)
-// and SetSprite; no mesh is built.
+// and SetSprite; its mesh is a plain quad of its size.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Host;
@@ -25,11 +25,22 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 		Engine.ConcreteTypes[typeof(tk2dBaseSprite)] = typeof(tk2dSprite);
 	}
 
-	// tk2d sprites require a MeshRenderer
+	// tk2d sprites require a MeshRenderer, and a MeshFilter that holds the sprite's quad
 	void Awake()
 	{
 		if (!GetComponent<Renderer>())
 			gameObject.AddComponent<MeshRenderer>();
+		MeshFilter filter = (MeshFilter)GetComponent(typeof(MeshFilter));
+		if (!filter)
+			filter = gameObject.AddComponent<MeshFilter>();
+		if (filter.sharedMesh == null)
+		{
+			Bounds b = GetBounds();
+			filter.mesh = new Mesh {
+				vertices = new Vector3[] { b.min, new Vector3(b.min.x, b.max.y, 0), b.max, new Vector3(b.max.x, b.min.y, 0) },
+				uv = new Vector2[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) },
+				triangles = new int[] { 0, 1, 2, 0, 2, 3 } };
+		}
 	}
 
 	public tk2dSpriteCollectionData Collection

@@ -41,6 +41,26 @@ public sealed class Session
 		return s;
 	}
 
+	// The map, opened by the menu's Play (in the standard mode if the game asks for one).
+	public static Session AtMap()
+	{
+		var s = AtMenu();
+		s.Do("click Menu/back/buttons/btn_Play\nwait 2");
+		if (Open("windowMode")) s.Do("click UI_windows/windowMode/window/content/mode2\nclick UI_windows/windowMode/window/footer/button_ok\nwait 2");
+		return s;
+	}
+
+	// A level started as a player starts it from the map: F4 (the cheat key, so that a locked level opens), a double
+	// click on the level's button, the loading, the briefing's Ok and the click on the pause overlay that starts the
+	// clock. Not for the chapter openers (L01, L09, ...), which show their cinematic first.
+	public static Session InLevel(string level)
+	{
+		var s = AtMap();
+		s.Do("key F4\nclick Map/Screen/back/Buttons/" + level + "\nclick Map/Screen/back/Buttons/" + level + "\nwait 6");
+		s.Do("click UI_windows/windowBriffing/window/footer/button\nwait 1\nclick UI/root/pause/collider\nwait 1");
+		return s;
+	}
+
 	public static GameObject At(string path) { return Engine.FindPath(path); }
 
 	public static string Text(string path)
