@@ -11,7 +11,7 @@ public class BlockerAnimal : Building, IBlocker
 		_timeToRemove = 4;
 	}
 
-    public void  Initialize (){
+    public override void  Initialize (){
 		Model3d = true;
 		Level = 0;
 		LevelMax = 1;

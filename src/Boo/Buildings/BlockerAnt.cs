@@ -11,7 +11,7 @@ public class BlockerAnt : Building, IBlocker
 		_timeToRemove = 4;
 	}
 
-    public void  Initialize (){
+    public override void  Initialize (){
 		Transform t = transform.FindChild("icons");
 		icon_pers_anim s = null;
 		Transform t1 = null;

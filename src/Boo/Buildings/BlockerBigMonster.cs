@@ -21,7 +21,7 @@ public class BlockerBigMonster : Building, IBlocker
 		_timeToRemove = 6;
 	}
 
-    public void  Initialize (){
+    public override void  Initialize (){
 		CurrentMonsterType = MonsterType.Yeti;
 		Model3d = true;
 	}

@@ -355,7 +355,7 @@ public class WayPointsController : MonoBehaviour
 				return true;
 			}
 		}
-		return false;
+		return buildings.Length == 0;
 	}
 	
 	WayPoint resetWP1;

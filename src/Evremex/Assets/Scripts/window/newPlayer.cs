@@ -65,7 +65,7 @@ public class windowNewPlayer : ui_window {
 		} else {
 			if (Players.instance.AlreadyExist(inputText.Trim())) return;
 			Players.instance.AddNew(inputText.Trim());
-			if (Players.instance.UserCount == 1) { Players.instance.SetMainMenuUserName(); UserSettings.instance.Load(); }
+			if (Players.instance.UserCount == 1) Players.instance.SetMainMenuUserName();
 			Hide();
 		}
 	}
