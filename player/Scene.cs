@@ -83,7 +83,9 @@ public partial class GamePlayer
 		var bonus = Add<BonusController>("UI");
 		bonus.BonusPrefab = Prefab("UI/Bonus");
 		Add<UserSettings>("UI");
-		Add<Tutorial>("UI/root/tutorial");
+		var tutorial = Add<Tutorial>("UI/root/tutorial");
+		tutorial.arrows = new Transform[3];
+		for (int i = 0; i < 3; i++) tutorial.arrows[i] = Obj("UI/root/tutorial/arrow" + i, false).transform;
 		// the tutorial's window sits in the tutorial panel: ShowWithoutFade wakes its parent's parent (the HUD root)
 		// and Tutorial.BuildingClick lets clicks inside the panel through
 		Obj("UI/root/tutorial/windowTutorial/window", false);
