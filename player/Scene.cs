@@ -107,6 +107,7 @@ public partial class GamePlayer
 			typeof(Inventory).GetField(pair[0]).SetValue(inventory, Prefab("UI/Items/" + pair[1]));
 		}
 		Obj("UI/root/uianim/root");
+		Add<tk2dTextMesh>("UI/root/uianim/root/achievement/info/achievement_name");	// the unlock banner's name, which UIAnim enumerates
 		var anim = Add<UIAnim>("UI/root/uianim");
 		anim.prefabResourceInc = Prefab("UI/ResourceInc");
 		anim.prefabGoldInc = Prefab("UI/GoldInc");
@@ -145,6 +146,8 @@ public partial class GamePlayer
 		menu.intro = new MovieTexture();
 		menu.outro = new MovieTexture();
 		Obj("Menu", false);
+		for (int i = 1; i <= 40; i++)	// each level's three stars, which MapController enumerates: the child lights the star
+			for (int k = 1; k <= 3; k++) Obj("Map/Screen/back/Buttons/L" + i.ToString("00") + "/stars/" + k + "/on");
 		Obj("Map/Screen", false);
 		Add<MapController>("Map");
 		Add<MapScroll>("Map/Screen");
