@@ -24,6 +24,13 @@ public class EndOfLevelTests
 		Briefing(s);
 	}
 
+	// A level without a tutorial (a hint halts the clock until it is clicked), opened with the cheat mode.
+	static void PlayL03(Session s)
+	{
+		s.Do("click " + Buttons + "L03\nclick " + Buttons + "L03\nwait 8");
+		Briefing(s);
+	}
+
 	static void Briefing(Session s)
 	{
 		s.Do("click UI_windows/windowBriffing/window/footer/button\nwait 2\nclick UI/root/pause/collider\nwait 3\nclick UI/root/cinema_skip/btn\nwait 3");
@@ -113,12 +120,12 @@ public class EndOfLevelTests
 		Assert.False(Shown(Buttons + "L01/stars/1/on"));
 	}
 
-	// Mode 3: L01's limit of 400 s runs at 1.15x, out after about 350 s.
+	// Mode 3: L03's limit of 400 s runs at 1.15x, out after about 350 s.
 	[Fact]
 	public void WhenTheTimeRunsOutTheLooserOpensAndRestartStartsTheLevelAgain()
 	{
 		var s = AtMap("mode3");
-		Play(s);
+		PlayL03(s);
 		s.Do("wait 330");
 		Assert.False(Session.Open("windowLooser"));
 		s.Do("wait 30");
@@ -129,7 +136,7 @@ public class EndOfLevelTests
 		s.Do("click " + Lose + "button_restart\nwait 8");
 		Assert.False(Session.Open("windowLooser"));
 		Assert.True(Session.Open("windowBriffing"));
-		Assert.Equal("L01", LevelController.instance.LevelName);
+		Assert.Equal("L03", LevelController.instance.LevelName);
 		Assert.Equal(0, LevelController.instance.LevelTime);
 		Briefing(s);
 		s.Do("wait 10");
@@ -140,14 +147,14 @@ public class EndOfLevelTests
 	public void AfterALossMapAndMenuLeaveTheLevelWithTheNextStillLocked()
 	{
 		var s = AtMap("mode3");
-		Play(s);
+		PlayL03(s);
 		s.Do("wait 360\nclick " + Lose + "button_map\nwait 3");
 		Assert.False(Session.Open("windowLooser"));
 		Assert.True(Shown("Map/Screen"));
 		Assert.False(Shown("Level"));
-		Assert.True(Shown(Buttons + "L02/lock"));
+		Assert.True(Shown(Buttons + "L04/lock"));
 
-		Play(s);
+		PlayL03(s);
 		s.Do("wait 360\nclick " + Lose + "button_menu\nwait 3");
 		Assert.False(Session.Open("windowLooser"));
 		Assert.True(Shown("Menu"));
