@@ -162,21 +162,21 @@ public class EndOfLevelTests
 		Assert.False(Shown("Level"));
 	}
 
-	// Winner: every shipped level (L01..L08) won; Excellence: each with three stars. Both come with the last win.
+	// Winner: every level (L01..L40) won; Excellence: each with three stars. Both come with the last win.
 	[Fact]
 	public void WinningEveryLevelWithThreeStarsUnlocksAchievementsKeptForThePlayerAfterARestart()
 	{
 		var s = AtMap("mode2");
-		for (int n = 1; n <= 8; n++)
+		for (int n = 1; n <= 40; n++)
 		{
 			Play(s);
 			s.Do("key F3\nwait 0.5");
-			if (n == 7) Assert.Equal("", Session.Text("UI/root/uianim/root/achievement/info/achievement_name"));
-			if (n < 8) s.Do("wait 3\nclick " + Win + "footer/button_ok\nwait 3");
+			if (n == 39) Assert.Equal("", Session.Text("UI/root/uianim/root/achievement/info/achievement_name"));
+			if (n < 40) s.Do("wait 3\nclick " + Win + "footer/button_ok\nwait 3");
 		}
 		Assert.Equal("Отличник", Session.Text("UI/root/uianim/root/achievement/info/achievement_name"));
 		Assert.True(Session.Playing("achievement"));
-		s.Do("wait 5\nclick " + Win + "footer/button_ok\nwait 3");
+		s.Do("wait 5\nclick " + Win + "footer/button_ok\nwait 3\nclick Cinematic/back/btnSkip\nwait 4");	// the Outro, then the menu
 		Assert.Contains("<Winner level=\"1\" />", RecordsXml(s));
 		Assert.Contains("<Excellence level=\"1\" />", RecordsXml(s));
 

@@ -119,4 +119,16 @@ public class StoryTests
 		Assert.True(Session.Open("windowBriffing"));
 		Assert.Equal("L01", LevelController.instance.LevelName);
 	}
+
+	[Fact]
+	public void TheLastLevelWonShowsTheOutroWhoseSkipGoesToTheMenu()
+	{
+		var s = Session.InLevel("L40");
+		s.Do("key F3\nwait 3\nclick UI_windows/windowWinner/window/footer/button_ok\nwait 4");
+		Assert.True(Session.At("Cinematic/back").activeSelf);
+		Assert.Equal(Text("Cinematic.Outro.0"), Session.Text("Cinematic/back/text"));
+		s.Do("click Cinematic/back/btnSkip\nwait 4");
+		Assert.False(Session.At("Cinematic/back").activeSelf);
+		Assert.True(Session.At("Menu").activeSelf);
+	}
 }
