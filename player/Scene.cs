@@ -92,7 +92,10 @@ public partial class GamePlayer
 		Add<windowTutorial>("UI/root/tutorial/windowTutorial");
 		Add<Dialogue>("UI/root/cinema_bottom/dialogue");
 		Add<Tasks>("UI/root/tasks").TaskPrefab = Prefab("UI/Task");
-		Obj("UI/root/inventory/itemInfo");
+		// the items' tooltip, hidden until an item is hovered: ShowPanel takes its back and text by index
+		Add<tk2dSlicedSprite>("UI/root/inventory/itemInfo/back");
+		Add<tk2dTextMesh>("UI/root/inventory/itemInfo/back/text");
+		Obj("UI/root/inventory/itemInfo", false);
 		var inventory = Add<Inventory>("UI/root/inventory/items");
 		inventory.ItemPrefab = Prefab("UI/Item");
 		inventory.timerPrefab = Prefab("UI/ItemTimer");
@@ -135,6 +138,16 @@ public partial class GamePlayer
 			Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/" + n + "/crystal/hl");
 		}
 		Obj("UI_windows/windowCrystall/window", false);
+		// the found items' windows: their header text and their screens, which SetScreen enumerates; each screen's Front
+		// holds the item's sprite (the staff's pieces posoh1..5, of which those below the found one show)
+		foreach (var item in new[] { "potion", "seed", "crystall" })
+			Add<tk2dSprite>("UI_windows/windowItem/window/content/" + item + "/Front/" + item);
+		foreach (var name in new[] { "windowItem", "windowItem2" })
+		{
+			Add<tk2dTextMesh>("UI_windows/" + name + "/window/header/text");
+			for (int n = 1; n <= 5; n++) Add<tk2dSprite>("UI_windows/" + name + "/window/content/posoh/Front/posoh" + n);
+			Obj("UI_windows/" + name + "/window", false);
+		}
 		Obj("UI_windows").transform.localPosition = new Vector3(683, 384, 0);	// in the middle of the screen
 
 		// the full-screen pages
