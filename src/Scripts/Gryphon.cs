@@ -31,6 +31,7 @@ public class Gryphon : Unit
 	public override void Awake()
 	{
 		animator = (Animator)transform.FindChild("ModelHolder/gryphon").GetComponent(typeof(Animator));
+		anim = (Animation)transform.FindChild("ModelHolder/gryphon").GetComponent(typeof(Animation));
 
 		BringResourceAmount = new int[4];
 		if (name.IndexOf("actor") == -1)

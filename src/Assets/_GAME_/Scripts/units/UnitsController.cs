@@ -657,8 +657,8 @@ public class UnitsController : MonoBehaviour
         {
             _MyGryphon.currentPosition = BuildingsController.instance.gryphon_pit.ConnectedPoint;
             ((Transform)_MyGryphon.transform).position = BuildingsController.instance.gryphon_pit.ConnectedPoint.transform.position + ((Vector3)new Vector2(0, -120));
-            _MyGryphon.CurrentState = Gryphon.UnitState.GoBack;
             _MyGryphon.Run(gryphonPlace);
+            _MyGryphon.CurrentState = Gryphon.UnitState.GoBack;
         }
     }
     public virtual void  SetAerin(bool b)
