@@ -1,48 +1,11 @@
-using System.Collections;
-using UnityEngine;
-
 [System.Serializable]
-public class ItemPosoh5 : Building, INeutral
+public class ItemPosoh5 : ItemPickup
 {
 	// the chains that hold it, opened by NeutralChains: Aerin can take it when both are open
 	public int chains;
-	int _timeToUpgrade;
 
-	public override void Start()
+	public override void Picked()
 	{
-		base.Start();
-		_timeToUpgrade = 1;
-	}
-
-	public override void AerinReached()
-	{
-		base.AerinReached();
-		Aerin a = UnitsController.instance.MyAerin;
-		a.CurrentState = Aerin.UnitState.Pickup;
-		StartCoroutine(ReturnAfterWork());
-	}
-
-	public override IEnumerator ReturnAfterWork()
-	{
-		yield return new WaitForSeconds(TimeToUpgrade());
-		AerinFinished();
-	}
-
-	public override void AerinFinished()
-	{
-		base.AerinFinished();
-		BuildingsController.instance.Delete(this);
-		Tasks.instance.CheckEvent(this.GetType() + ":DELETE");
 		windowItem2.instance.Show("posoh5");
-	}
-
-	public override int TimeToUpgrade()
-	{
-		return _timeToUpgrade;
-	}
-
-	public override int[] NeedToUpgrade()
-	{
-		return new int[] { 0, 0, 0, 0 };
 	}
 }

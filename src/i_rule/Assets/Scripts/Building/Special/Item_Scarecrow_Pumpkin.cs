@@ -1,46 +1,8 @@
-using System.Collections;
-using UnityEngine;
-
 [System.Serializable]
-public class Item_Scarecrow_Pumpkin : Building, INeutral
+public class Item_Scarecrow_Pumpkin : ItemPickup
 {
-	int _timeToUpgrade;
-
-	public override void Start()
+	public override void Picked()
 	{
-		base.Start();
-		_timeToUpgrade = 1;
-	}
-
-	public override void AerinReached()
-	{
-		base.AerinReached();
-		Aerin a = UnitsController.instance.MyAerin;
-		a.CurrentState = Aerin.UnitState.Pickup;
-		StartCoroutine(ReturnAfterWork());
-	}
-
-	public override IEnumerator ReturnAfterWork()
-	{
-		yield return new WaitForSeconds(TimeToUpgrade());
-		AerinFinished();
-	}
-
-	public override void AerinFinished()
-	{
-		base.AerinFinished();
-		BuildingsController.instance.Delete(this);
-		Tasks.instance.CheckEvent(this.GetType() + ":DELETE");
 		Inventory.instance.Add("scarecrow_pumpkin");
-	}
-
-	public override int TimeToUpgrade()
-	{
-		return _timeToUpgrade;
-	}
-
-	public override int[] NeedToUpgrade()
-	{
-		return new int[] { 0, 0, 0, 0 };
 	}
 }
