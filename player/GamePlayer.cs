@@ -47,10 +47,17 @@ public partial class GamePlayer
 				Engine.Frame();
 				return "";
 			case "type": Engine.TypeText(arg); Engine.Frame(); return "";
-			case "gui": Engine.PressGuiButton(arg); Engine.Frame(); return "";
+			case "gui":
+				if (arg.Length == 0) return string.Join(" | ", Engine.GuiLabels);
+				Engine.PressGuiButton(arg); Engine.Frame(); return "";
 			case "guitext":
 				sp = arg.IndexOf(' ');
 				Engine.SetGuiText(int.Parse(sp < 0 ? arg : arg.Substring(0, sp)), sp < 0 ? "" : arg.Substring(sp + 1));
+				Engine.Frame();
+				return "";
+			case "guislider":
+				sp = arg.IndexOf(' ');
+				Engine.SetGuiSlider(int.Parse(arg.Substring(0, sp)), float.Parse(arg.Substring(sp + 1), CultureInfo.InvariantCulture));
 				Engine.Frame();
 				return "";
 			case "activate": Find(arg).SetActive(true); Engine.Frame(); return "";

@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIUtility, Event) and the drawing
 // calls that draw nothing (Gizmos, Graphics). Buttons answer the host's Engine.PressGuiButton by their text, text
-// fields Engine.SetGuiText by their order in the pass; every text drawn goes to Engine.GuiLabels.
+// fields Engine.SetGuiText and sliders Engine.SetGuiSlider by their order in the pass; every text drawn goes to
+// Engine.GuiLabels. A request "LABEL#K" presses the K-th (from 0) button with that text; a blank image button's text is "".
 using UnityEngine.Host;
 
 namespace UnityEngine {
@@ -44,7 +45,9 @@ namespace UnityEngine {
 		internal static bool Pressed(string text) {
 			if (text == null) return false;
 			Engine.GuiLabels.Add(text);
-			return Engine.presses.Remove(text);
+			Engine.buttonCounts.TryGetValue(text, out var k);
+			Engine.buttonCounts[text] = k + 1;
+			return Engine.presses.Remove(text) || Engine.presses.Remove(text + "#" + k);
 		}
 		internal static int Choose(int selected, string[] texts) {
 			int chosen = selected;
@@ -78,16 +81,18 @@ namespace UnityEngine {
 
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(text); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Pressed(image != null ? image.name : null); }
+		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Pressed(image != null ? image.name : ""); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Pressed(text) ? !value : value; }
 		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return GUI.Choose(selected, texts); }
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.Choose(selected, texts); }
 		public static int SelectionGrid(int selected, Texture[] images, int xCount, params GUILayoutOption[] options) {
 			var names = new string[images.Length];
-			for (int i = 0; i < images.Length; i++) names[i] = images[i] != null ? images[i].name : null;
+			for (int i = 0; i < images.Length; i++) names[i] = images[i] != null ? images[i].name : "";
 			return GUI.Choose(selected, names);
 		}
-		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
+		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) {
+			return Engine.sliders.TryGetValue(Engine.sliderIndex++, out var set) ? set : value;
+		}
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
 		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
 	}

@@ -42,6 +42,10 @@ namespace UnityEngine.Host {
 		static Dictionary<int, string> textsNext = new Dictionary<int, string>();
 		internal static Dictionary<int, string> texts = new Dictionary<int, string>();
 		internal static int textFieldIndex;
+		internal static Dictionary<string, int> buttonCounts = new Dictionary<string, int>();
+		static Dictionary<int, float> slidersNext = new Dictionary<int, float>();
+		internal static Dictionary<int, float> sliders = new Dictionary<int, float>();
+		internal static int sliderIndex;
 
 		public static void Reset() {
 			foreach (var go in objects) Forget(go);
@@ -52,7 +56,7 @@ namespace UnityEngine.Host {
 			keysNext.Clear(); keys.Clear(); textNext = text = "";
 			for (int i = 0; i < 3; i++) mouse[i] = mouseDown[i] = mouseUp[i] = mouseDownNext[i] = mouseUpNext[i] = false;
 			MousePosition = Vector3.zero;
-			pressesNext.Clear(); presses.Clear(); textsNext.Clear(); texts.Clear();
+			pressesNext.Clear(); presses.Clear(); textsNext.Clear(); texts.Clear(); slidersNext.Clear(); sliders.Clear();
 			GuiLabels = new List<string>();
 			Errors = 0; QuitRequested = false; OpenedUrls.Clear();
 			Screen.Reset(); Random.Reset();
@@ -121,6 +125,7 @@ namespace UnityEngine.Host {
 
 		public static void PressGuiButton(string label) { pressesNext.Add(label); }
 		public static void SetGuiText(int n, string text) { textsNext[n] = text; }
+		public static void SetGuiSlider(int n, float value) { slidersNext[n] = value; }
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 		public static void Wait(float seconds) { Frames((int)Math.Round(seconds * 30.0)); }
@@ -145,11 +150,13 @@ namespace UnityEngine.Host {
 
 			presses = pressesNext; pressesNext = new List<string>();
 			texts = textsNext; textsNext = new Dictionary<int, string>();
-			textFieldIndex = 0;
+			sliders = slidersNext; slidersNext = new Dictionary<int, float>();
+			textFieldIndex = sliderIndex = 0;
+			buttonCounts.Clear();
 			GuiLabels = new List<string>();
 			foreach (var b in behaviours.ToArray()) if (b.live && b.started && !b.destroyed) Call(b, "OnGUI");
 			foreach (var p in presses) Log("GUI: no button \"" + p + "\" in this pass");
-			presses.Clear(); texts.Clear();
+			presses.Clear(); texts.Clear(); sliders.Clear();
 
 			RunCoroutines(true);
 			afterEndOfFrame = true;
