@@ -80,7 +80,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	public bool SetSprite(tk2dSpriteCollectionData newCollection, string spriteName)
 	{
 		collection = newCollection != null ? newCollection : tk2dSpriteCollectionData.Blank;
-		_spriteId = collection.GetSpriteIdByName(spriteName, -1);
+		_spriteId = collection.Learn(spriteName);
 		this.spriteName = spriteName;
 		return _spriteId >= 0;
 	}

@@ -1,5 +1,5 @@
 // Stand-in for tk2dSpriteCollectionData (2D Toolkit): a sprite collection without art; it keeps a table of sprite
-// names, learning each name that it is asked for.
+// names, learning each name that a sprite is set to (a name never set is not in it, as in tk2d).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,12 +19,14 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 		if (name == null)
 			return defaultValue;
 		int id = spriteNames.IndexOf(name);
-		if (id < 0)
-		{
-			id = spriteNames.Count;
+		return id < 0 ? defaultValue : id;
+	}
+
+	internal int Learn(string name)
+	{
+		if (name != null && spriteNames.IndexOf(name) < 0)
 			spriteNames.Add(name);
-		}
-		return id;
+		return GetSpriteIdByName(name, -1);
 	}
 
 	internal string NameOf(int id)
