@@ -22,6 +22,13 @@ public class EditorController : MonoBehaviour
 	{
 		instance = this;
         cam = (tk2dCamera)Camera.main.GetComponent(typeof(tk2dCamera));
+        backgrounds = System.Array.FindAll(System.Array.ConvertAll(System.IO.Directory.GetFiles(Application.streamingAssetsPath + "/Backgrounds", "*.png"), System.IO.Path.GetFileNameWithoutExtension), b => !b.EndsWith("_water"));
+        System.Array.Sort(backgrounds);
+        string[] decors = System.Array.ConvertAll(System.IO.Directory.GetFiles(Application.dataPath + "/Resources/Prefabs/Decors", "*.prefab"), System.IO.Path.GetFileNameWithoutExtension);
+        System.Array.Sort(decors);
+        DecorCollectionName = new string[9];
+        DecorSprites = new Dictionary<string, string[]>[9];
+        for (int i = 0; i < 9; i++) { DecorCollectionName[i] = "Decors"; DecorSprites[i] = new Dictionary<string, string[]> { { "Decors", decors } }; }
 	}
 	
 	public void OnEnable()
