@@ -1,6 +1,6 @@
 // The level editor and the cutscene editor (J36), started as the designer starts them: the Editor object activated,
 // then its immediate-mode GUI pressed and typed into, and the mouse on the level's objects. The levels are saved as
-// L37 (a name that the game gives no special part) and the file goes again at the end.
+// L41 (past the forty shipped levels, a name that the game gives no special part) and the file goes again at the end.
 using System;
 using System.IO;
 using System.Linq;
@@ -11,7 +11,7 @@ using Xunit;
 
 public class EditorTests
 {
-	static readonly string Saved = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "Levels", "L37.xml");
+	static readonly string Saved = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "Levels", "L41.xml");
 
 	// the editor's tool toggles are statics: each test starts with them off, as a fresh start of the game has them
 	public EditorTests() { EditorController.EditWayPoints = EditorController.EditBuildings = EditorController.EditDecors = false; }
@@ -36,7 +36,7 @@ public class EditorTests
 		try
 		{
 			// name, background (tab 0), start values and caps (tab 1)
-			s.Do("activate Editor\nguitext 0 L37\ngui Level03");
+			s.Do("activate Editor\nguitext 0 L41\ngui Level03");
 			s.Do("gui #1\nguitext 1 5\nguitext 2 20\nguitext 3 3\ngui Установить как текущие");
 			// waypoints (tab 2): two by F at the cursor, one by the button dragged into place; each of the outer ones
 			// dragged onto the middle one and held there a second; the middle one made the exit in its parameters
@@ -50,7 +50,7 @@ public class EditorTests
 			s.Do("down Level/Buildings/mainbuilding(Clone)/_colliders/c0\nmouse 483 384\nup\nguislider 1 1");
 			s.Do("gui tree\nmouse 683 384\ndown Level/Buildings/tree(Clone)/_colliders/c0\nmouse 783 584\nup");
 			Assert.Contains("Параметры (ресурсы или блокеры)", Engine.GuiLabels);
-			s.Do("gui + RTree\nguitext 2 DELETE\nguitext 3 Task.L37.1");
+			s.Do("gui + RTree\nguitext 2 DELETE\nguitext 3 Task.L41.1");
 			// a decor (tab 4) from the first pack, dragged and scaled
 			s.Do("gui #4\ngui редактировать декор\ngui 1\ngui decorfire\nmouse 683 384");
 			s.Do("down Level/Decors/decorfire(Clone)\nmouse 583 484\nup\nguislider 2 1.5");
@@ -69,7 +69,7 @@ public class EditorTests
 			Assert.Equal(new[] { "collection=Decors name=decorfire x=-200 y=200 scale=1.5" }, Rows(level, "decoration"));
 			Assert.Equal(new[] { "limit=400 limitpro=350 bonuslimit=45 stars3=60 stars2=30" }, Rows(level, "timers"));
 			Assert.Equal(new[] { "type=speed pos=30" }, Rows(level, "bonus"));
-			Assert.Equal(new[] { "building=RTree condition=DELETE text=Task.L37.1" }, Rows(level, "task"));
+			Assert.Equal(new[] { "building=RTree condition=DELETE text=Task.L41.1" }, Rows(level, "task"));
 
 			// a change, then Load: the saved level comes back as it was
 			string saved = File.ReadAllText(Saved);
@@ -88,7 +88,7 @@ public class EditorTests
 		try
 		{
 			// saved under another name; a new cinemation named "start", ten seconds long
-			s.Do("guitext 0 L37\ngui +\nguitext 0 start\nguitext 1 10");
+			s.Do("guitext 0 L41\ngui +\nguitext 0 start\nguitext 1 10");
 			s.Do("gui Fade\nguitext 2 1\nguitext 3 2\ngui добавить");
 			s.Do("gui Диалог\nguitext 2 3\nguitext 3 Dialog.L07.1\ngui авто.переключение\ngui добавить");
 			s.Do("gui Камера\nguitext 2 5\nguitext 3 2\nguitext 5 1.5\nguitext 8 100\nguitext 9 -50\ngui добавить");
