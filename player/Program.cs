@@ -13,7 +13,9 @@ public static class Program
 		string line;
 		while (!player.Quit && (line = input.ReadLine()) != null)
 		{
-			string answer = player.Do(line);
+			string answer;
+			try { answer = player.Do(line); }
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { answer = line + ": " + e.Message; }
 			if (answer.Length > 0) Console.WriteLine(answer);
 		}
 		return 0;
