@@ -25,24 +25,29 @@ public partial class GamePlayer
 		Engine.Frame();
 	}
 
-	static GameObject Obj(string path, bool active = true)
+	// The object at PATH, made (active, at its parent's origin) with any missing parents; existing ones keep their state.
+	static GameObject Node(string path)
 	{
 		GameObject go = Engine.FindPath(path);
-		if (go == null)
+		if (go != null) return go;
+		int cut = path.LastIndexOf('/');
+		go = new GameObject(path.Substring(cut + 1));
+		if (cut > 0)
 		{
-			int cut = path.LastIndexOf('/');
-			go = new GameObject(path.Substring(cut + 1));
-			if (cut > 0)
-			{
-				go.transform.parent = Obj(path.Substring(0, cut)).transform;
-				go.transform.localPosition = Vector3.zero;
-			}
+			go.transform.parent = Node(path.Substring(0, cut)).transform;
+			go.transform.localPosition = Vector3.zero;
 		}
-		go.SetActive(active);
 		return go;
 	}
 
-	static T Add<T>(string path) where T : Component { return (T)Obj(path).AddComponent(typeof(T)); }
+	static GameObject Inactive(string path)
+	{
+		GameObject go = Node(path);
+		go.SetActive(false);
+		return go;
+	}
+
+	static T Add<T>(string path) where T : Component { return (T)Node(path).AddComponent(typeof(T)); }
 
 	static GameObject Prefab(string path) { return (GameObject)Resources.Load("Prefabs/" + path, typeof(GameObject)); }
 
@@ -64,7 +69,7 @@ public partial class GamePlayer
 		Add<Localization>("Localization");
 		Add<Players>("Players").UserInfo = Prefab("UI/UserInfo");
 		Add<Loader>("Loader");
-		Obj("cursor/cursors");
+		Node("cursor/cursors");
 		var pointer = Add<cursor>("cursor");
 		foreach (var state in new[] { "arrow", "hammer", "hand", "aerin", "healer", "gryphon" })
 			typeof(cursor).GetField("texture_" + state).SetValue(pointer, Resources.Load("cursors/" + state, typeof(Texture2D)));
@@ -75,7 +80,7 @@ public partial class GamePlayer
 
 		// the in-game interface; the savegame is the tree of UserSettings, so the mode, the gold leaves and the
 		// tutorial flags of iUI go with it
-		Obj("UI/root");
+		Node("UI/root");
 		var ui = Add<iUI>("UI");
 		foreach (var icon in new[] { "icon_repair", "icon_upgrade", "icon_time", "icon_progress", "icon_check", "icon_task", "icon_pers" })
 			typeof(iUI).GetField(icon).SetValue(ui, Prefab("UI/" + icon));
@@ -85,17 +90,17 @@ public partial class GamePlayer
 		Add<UserSettings>("UI");
 		var tutorial = Add<Tutorial>("UI/root/tutorial");
 		tutorial.arrows = new Transform[3];
-		for (int i = 0; i < 3; i++) tutorial.arrows[i] = Obj("UI/root/tutorial/arrow" + i, false).transform;
+		for (int i = 0; i < 3; i++) tutorial.arrows[i] = Inactive("UI/root/tutorial/arrow" + i).transform;
 		// the tutorial's window sits in the tutorial panel: ShowWithoutFade wakes its parent's parent (the HUD root)
 		// and Tutorial.BuildingClick lets clicks inside the panel through
-		Obj("UI/root/tutorial/windowTutorial/window", false);
+		Inactive("UI/root/tutorial/windowTutorial/window");
 		Add<windowTutorial>("UI/root/tutorial/windowTutorial");
 		Add<Dialogue>("UI/root/cinema_bottom/dialogue");
 		Add<Tasks>("UI/root/tasks").TaskPrefab = Prefab("UI/Task");
 		// the items' tooltip, hidden until an item is hovered: ShowPanel takes its back and text by index
 		Add<tk2dSlicedSprite>("UI/root/inventory/itemInfo/back");
 		Add<tk2dTextMesh>("UI/root/inventory/itemInfo/back/text");
-		Obj("UI/root/inventory/itemInfo", false);
+		Inactive("UI/root/inventory/itemInfo");
 		var inventory = Add<Inventory>("UI/root/inventory/items");
 		inventory.ItemPrefab = Prefab("UI/Item");
 		inventory.timerPrefab = Prefab("UI/ItemTimer");
@@ -111,7 +116,7 @@ public partial class GamePlayer
 			var pair = item.Split(':');
 			typeof(Inventory).GetField(pair[0]).SetValue(inventory, Prefab("UI/Items/" + pair[1]));
 		}
-		Obj("UI/root/uianim/root");
+		Node("UI/root/uianim/root");
 		Add<tk2dTextMesh>("UI/root/uianim/root/achievement/info/achievement_name");	// the unlock banner's name, which UIAnim enumerates
 		var anim = Add<UIAnim>("UI/root/uianim");
 		anim.prefabResourceInc = Prefab("UI/ResourceInc");
@@ -126,10 +131,10 @@ public partial class GamePlayer
 		// the windows: each keeps its `window` child closed until it is shown
 		foreach (var name in Windows)
 		{
-			Obj("UI_windows/" + name + "/window", false);
-			Obj("UI_windows/" + name).AddComponent(Type.GetType(name + ", Assembly-CSharp"));
+			Inactive("UI_windows/" + name + "/window");
+			Node("UI_windows/" + name).AddComponent(Type.GetType(name + ", Assembly-CSharp"));
 		}
-		((windowTableOfRecords)Obj("UI_windows/windowTableOfRecords").GetComponent(typeof(windowTableOfRecords))).RecPrefab = Prefab("UI/Rec");
+		((windowTableOfRecords)Node("UI_windows/windowTableOfRecords").GetComponent(typeof(windowTableOfRecords))).RecPrefab = Prefab("UI/Rec");
 		// the moon crystals' ring, which windowCrystall enumerates: r (the five joined) and 1..5, a crystal each; each with a highlight
 		Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/r");
 		Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/r/hl");
@@ -138,7 +143,6 @@ public partial class GamePlayer
 			Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/" + n + "/crystal");
 			Add<tk2dSprite>("UI_windows/windowCrystall/window/content/crystall/center/" + n + "/crystal/hl");
 		}
-		Obj("UI_windows/windowCrystall/window", false);
 		// the found items' windows: their header text and their screens, which SetScreen enumerates; each screen's Front
 		// holds the item's sprite (the staff's pieces posoh1..5, of which those below the found one show)
 		foreach (var item in new[] { "potion", "seed", "crystall" })
@@ -147,28 +151,27 @@ public partial class GamePlayer
 		{
 			Add<tk2dTextMesh>("UI_windows/" + name + "/window/header/text");
 			for (int n = 1; n <= 5; n++) Add<tk2dSprite>("UI_windows/" + name + "/window/content/posoh/Front/posoh" + n);
-			Obj("UI_windows/" + name + "/window", false);
 		}
-		Obj("UI_windows").transform.localPosition = new Vector3(683, 384, 0);	// in the middle of the screen
+		Node("UI_windows").transform.localPosition = new Vector3(683, 384, 0);	// in the middle of the screen
 
 		// the full-screen pages
 		Add<AudioSource>("Intro");
-		Obj("Intro/btn", false);
-		Obj("Intro/bottom", false);
-		Obj("Menu/back");
+		Inactive("Intro/btn");
+		Inactive("Intro/bottom");
+		Node("Menu/back");
 		var menu = Add<MenuController>("Menu");
 		menu.showLogo = true;
 		menu.intro = new MovieTexture();
 		menu.outro = new MovieTexture();
-		Obj("Menu", false);
+		Inactive("Menu");
 		for (int i = 1; i <= 40; i++)	// each level's three stars, which MapController enumerates: the child lights the star
-			for (int k = 1; k <= 3; k++) Obj("Map/Screen/back/Buttons/L" + i.ToString("00") + "/stars/" + k + "/on");
-		Obj("Map/Screen", false);
+			for (int k = 1; k <= 3; k++) Node("Map/Screen/back/Buttons/L" + i.ToString("00") + "/stars/" + k + "/on");
+		Inactive("Map/Screen");
 		Add<MapController>("Map");
 		Add<MapScroll>("Map/Screen");
-		Obj("Loading/back", false);
+		Inactive("Loading/back");
 		Add<Loading>("Loading");
-		Obj("Cinematic/back", false);
+		Inactive("Cinematic/back");
 		Add<Cinematic>("Cinematic");
 		// the Capital's 20 elements (the code enumerates their buttons) and the city's buildings they stand for
 		var city = new GameObject[20];
@@ -179,10 +182,10 @@ public partial class GamePlayer
 			Add<SpriteRenderer>("Capital/back/ui/elements/img" + i + "/icon");
 			city[i - 1] = Add<SpriteRenderer>("Capital/back/city/b" + i).gameObject;
 		}
-		Obj("Capital/back/ui/cost", false);
-		Obj("Capital/back", false);
+		Inactive("Capital/back/ui/cost");
+		Inactive("Capital/back");
 		Add<Capital>("Capital").links = city;
-		Obj("Survey/back", false);
+		Inactive("Survey/back");
 		Add<Survey>("Survey");
 		var rain = Add<Rainfall>("Rainfall");	// a shower now and then, as the scene sets it
 		rain.min_raining_pause = 30;
@@ -193,7 +196,7 @@ public partial class GamePlayer
 		Add<Cutscenes>("Cutscenes");
 
 		// the level: its controllers, the map's special nodes and the cinema actors
-		var level = Obj("Level", false);
+		var level = Inactive("Level");
 		level.transform.localPosition = new Vector3(683, 384, 0);
 		Add<LevelController>("Level");
 		Add<tk2dCameraAnchor>("Level");
@@ -208,22 +211,19 @@ public partial class GamePlayer
 		units.fx_healer = Prefab("Units/fx_healer");
 		Add<WayPointsController>("Level/WayPoints").mat = (Material)Resources.Load("Materials/path", typeof(Material));
 		Add<DecorsController>("Level/Decors");
-		for (int i = 0; i < Actors.Length; i++) Add<Component>("Level/CinemaUnits/actor_" + Actors[i], ActorTypes[i]);
-		var worker = Obj("Level/CinemaUnits/actor_worker");
+		for (int i = 0; i < Actors.Length; i++) Node("Level/CinemaUnits/actor_" + Actors[i]).AddComponent(ActorTypes[i]);
 		Add<ParticleSystem>("Level/CinemaUnits/actor_worker/worker_speedup_particles");
 		Add<Animation>("Level/CinemaUnits/actor_worker/ModelHolder/elf_worker");
-		var w = (Worker)worker.GetComponent(typeof(Worker));
+		var w = (Worker)Node("Level/CinemaUnits/actor_worker").GetComponent(typeof(Worker));
 		foreach (var part in new[] { "flask", "axe", "crystals", "water", "wood", "food" })
-			typeof(Worker).GetField(part).SetValue(w, Obj("Level/CinemaUnits/actor_worker/ModelHolder/elf_worker/" + part).transform);
+			typeof(Worker).GetField(part).SetValue(w, Node("Level/CinemaUnits/actor_worker/ModelHolder/elf_worker/" + part).transform);
 		Add<Animator>("Level/CinemaUnits/actor_troll/Worked/troll");
 		Add<CinemaController>("CinemaController");
 
 		Add<Achievements>("Achievements").fw = Prefab("UI/fw");
 		Add<EditorController>("Editor");
-		Obj("Editor", false);
+		Inactive("Editor");
 		// last: its Awake wakes the menu, the level and the editor, which need the objects above
 		Add<GameController>("GameController");
 	}
-
-	static Component Add<T>(string path, Type type) where T : Component { return Obj(path).AddComponent(type); }
 }
