@@ -81,22 +81,23 @@ namespace UnityEngine.Host {
 
 		// like GameObject.Find but also inactive, no placeholders; "name#k" is the k-th of same-named children
 		public static GameObject FindPath(string path) {
-			var steps = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-			if (steps.Length == 0) return null;
-			foreach (var go in objects) {
-				if (go.destroyed || go.tr.parentTr != null || go.name != steps[0]) continue;
-				var t = go.tr;
-				for (int i = 1; i < steps.Length && t != null; i++) {
-					Transform next = null;
-					string name = steps[i];
-					int k = 0, hash = name.LastIndexOf('#');
-					if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash); else k = 0;
-					foreach (var c in t.children) if (c.go.name == name && k-- == 0) { next = c; break; }
-					t = next;
-				}
-				return t != null ? t.go : null;
+			var t = Walk(null, path);
+			return t != null ? t.go : null;
+		}
+
+		// The path "a/b#k/c" walked down from a transform (from the scene roots when null), without placeholders.
+		internal static Transform Walk(Transform from, string path) {
+			foreach (var step in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+				string name = step;
+				int k = 0, hash = name.LastIndexOf('#');
+				if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash); else k = 0;
+				Transform next = null;
+				foreach (var c in from != null ? from.children : objects.FindAll(go => !go.destroyed && go.tr.parentTr == null).ConvertAll(go => go.tr))
+					if (c.go.name == name && k-- == 0) { next = c; break; }
+				if (next == null) return null;
+				from = next;
 			}
-			return null;
+			return from;
 		}
 
 		public static void SetMouseButton(int button, bool down) {

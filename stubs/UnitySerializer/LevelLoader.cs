@@ -23,13 +23,13 @@ public class LevelLoader
 
 	internal void Load()
 	{
-		root = LevelSerializer.Find(null, (string)data["root"]);
+		root = Engine.Walk(null, (string)data["root"]);
 		if (root == null)
 			return;
 		List<Component> loaded = new List<Component>();
 		foreach (JsonNode o in data["objects"].AsArray())
 		{
-			Transform t = LevelSerializer.Find(root, (string)o["path"]);
+			Transform t = Engine.Walk(root, (string)o["path"]);
 			if (t != null)
 				foreach (JsonNode c in o["components"].AsArray())
 				{
@@ -127,7 +127,7 @@ public class LevelLoader
 	bool DecodeReference(JsonObject r, Type type, out object value)
 	{
 		value = null;
-		Transform t = LevelSerializer.Find(root, (string)r["$ref"]);
+		Transform t = Engine.Walk(root, (string)r["$ref"]);
 		if (t == null)
 			return false;
 		value = r["$type"] == null ? (object)t.gameObject : LevelSerializer.ComponentOf(t.gameObject, (string)r["$type"], (int)r["$i"]);

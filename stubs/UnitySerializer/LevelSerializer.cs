@@ -112,32 +112,6 @@ public static class LevelSerializer
 		return path ?? "";
 	}
 
-	internal static Transform Find(Transform from, string path)
-	{
-		if (path.Length == 0)
-			return from;
-		foreach (string segment in path.Split('/'))
-		{
-			string name = segment;
-			int k = 0, hash = segment.LastIndexOf('#');
-			if (hash >= 0 && int.TryParse(segment.Substring(hash + 1), out k))
-				name = segment.Substring(0, hash);
-			else
-				k = 0;
-			Transform next = null;
-			foreach (Transform c in from != null ? (IEnumerable<Transform>)from.children : Roots())
-				if (c.name == name && k-- == 0)
-				{
-					next = c;
-					break;
-				}
-			if (next == null)
-				return null;
-			from = next;
-		}
-		return from;
-	}
-
 	static IEnumerable<Transform> Roots()
 	{
 		foreach (GameObject go in Engine.Roots)
