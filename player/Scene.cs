@@ -161,7 +161,7 @@ public partial class GamePlayer
 		Node("Menu/back");
 		var menu = Add<MenuController>("Menu");
 		menu.showLogo = true;
-		menu.intro = new MovieTexture();
+		menu.intro = new MovieTexture { length = 25f };	// past its last subtitle (15 s, shown 7 s)
 		menu.outro = new MovieTexture();
 		Inactive("Menu");
 		for (int i = 1; i <= 40; i++)	// each level's three stars, which MapController enumerates: the child lights the star

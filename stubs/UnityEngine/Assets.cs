@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's asset types: Texture, Texture2D (LoadImage reads a PNG's size), RenderTexture,
-// MovieTexture (state only), Material, Shader, Mesh (bounds from its vertices), AudioClip, and their enums.
+// MovieTexture (state only, stopping after its length), Material, Shader, Mesh (bounds from its vertices), AudioClip, and their enums.
 using System;
+using UnityEngine.Host;
 
 namespace UnityEngine {
 	public enum FilterMode { Point = 0, Bilinear = 1 }
@@ -38,12 +39,14 @@ namespace UnityEngine {
 	}
 
 	public sealed class MovieTexture : Texture {
+		public float length = 1f;   // the host's (not Unity's): no video data, a movie plays this many seconds, unscaled
 		internal bool playing;
+		double endTime;
 		AudioClip clip;
-		public AudioClip audioClip { get { return clip ?? (clip = new AudioClip { name = name }); } }
-		public bool isPlaying { get { return playing; } }
+		public AudioClip audioClip { get { return clip ?? (clip = new AudioClip { name = name, length = length }); } }
+		public bool isPlaying { get { return playing && Engine.realtime < endTime; } }
 		public bool isReadyToPlay { get { return true; } }
-		public void Play() { playing = true; }
+		public void Play() { playing = true; endTime = Engine.realtime + length; }
 		public void Stop() { playing = false; }
 	}
 

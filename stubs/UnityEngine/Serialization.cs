@@ -1,9 +1,11 @@
 // Stand-in for Unity's serialization defaults: a script that comes from scene or prefab data never has a null
-// serialized string, array, List or [Serializable] class field (Unity fills them with "", empty or new instances).
+// serialized string, array, List or [Serializable] class field (Unity fills them with "", empty or new instances;
+// a class with no parameterless constructor is made without running one, its fields left at their defaults).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	static class Serialization {
@@ -17,7 +19,7 @@ namespace UnityEngine {
 					else if (type.IsArray && type.GetArrayRank() == 1 && Serializable(type.GetElementType())) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
 					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Serializable(type.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(type));
 					else if (Custom(type)) {
-						var value = Activator.CreateInstance(type, true);
+						var value = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 						Init(value, depth + 1);
 						f.SetValue(target, value);
 					}
@@ -31,7 +33,7 @@ namespace UnityEngine {
 
 		static bool Custom(Type type) {
 			return type.IsClass && type != typeof(object) && !type.IsAbstract && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
-				&& !typeof(IEnumerable).IsAssignableFrom(type) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+				&& !typeof(IEnumerable).IsAssignableFrom(type);
 		}
 	}
 

@@ -57,11 +57,30 @@ public class ProfileTests
 		s.Do("click Map/Screen/buttons/btnMenu\nwait 3\nclick Menu/back/player/change\nwait 1");
 		AddPlayer(s, "Ann");
 		s.Do("click " + Window + "footer/button_select\nwait 1");
-		Assert.Equal(ExtramodesLevel.Normal, LevelController.instance.Mode);
+		Assert.Equal(0, LevelController.instance.Mode);
 		s.Do("click Menu/back/player/change\nwait 1\nclick " + Window + "content/List/UserInfo(Clone)#0/box\nclick " + Window + "footer/button_select\nwait 1");
 		Assert.Equal("Bob", Session.Text("Menu/back/player/name"));
 		Assert.Equal(Active, RowColor(0));
 		Assert.Equal(3, LevelController.instance.Mode);
+	}
+
+	// A new player is asked the mode at its first Play, and the Capital that it finds is not another player's.
+	[Fact]
+	public void ASecondPlayerIsAskedTheModeAndFindsAnUntouchedCapital()
+	{
+		var s = Session.AtMenu("Vela");
+		s.Do("click Menu/back/buttons/btn_capital\nwait 2\nclick Capital/back/ui/elements/img20/btn\nwait 1\ntype Aurel\nkey Return\nwait 1");
+		s.Do("click Capital/back/ui/Cheats/U100\nclick Capital/back/ui/elements/img1/btn\nwait 1\nclick Capital/back/ui/btnMenu\nwait 3");
+		Assert.True(Capital.instance.builded[0]);
+		s.Do("click Menu/back/player/change\nwait 1");
+		AddPlayer(s, "Tarn");
+		s.Do("click " + Window + "footer/button_select\nwait 1\nclick Menu/back/buttons/btn_Play\nwait 1");
+		Assert.True(Session.Open("windowMode"));
+		s.Do("click UI_windows/windowMode/window/footer/button_ok\nwait 3\nclick Map/Screen/buttons/btnMenu\nwait 3\nclick Menu/back/buttons/btn_capital\nwait 2");
+		Assert.True(Session.At("UI/root/tutorial/windowTutorial/window").activeSelf);
+		Assert.Equal("", Session.Text("Capital/back/ui/CapitalName"));
+		Assert.Equal("0", Session.Text("Capital/back/ui/leafs/text"));
+		Assert.DoesNotContain(true, Capital.instance.builded);
 	}
 
 	[Fact]
@@ -70,7 +89,7 @@ public class ProfileTests
 		var s = Session.AtMenu();
 		s.Do("click Menu/back/player/change\nwait 1");
 		AddPlayer(s, "Ann");
-		s.Do("click " + Window + "footer/button_select\nwait 1\nclick Menu/back/buttons/btn_Play\nwait 3\nclick Map/Screen/buttons/btnMenu\nwait 3");
+		s.Do("click " + Window + "footer/button_select\nwait 1\nclick Menu/back/buttons/btn_Play\nwait 1\nclick UI_windows/windowMode/window/footer/button_ok\nwait 3\nclick Map/Screen/buttons/btnMenu\nwait 3");
 		Assert.Single(Savegames(s));
 		s.Do("click Menu/back/player/change\nwait 1\nclick " + Window + "content/List/UserInfo(Clone)#1/box\nclick " + Window + "footer/button_delete\nwait 1");
 		Assert.Equal(new[] { "Bob" }, Rows());

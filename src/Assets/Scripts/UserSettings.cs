@@ -37,6 +37,7 @@ public class UserSettings : MonoBehaviour
 		MapController.instance._Start();
 		Achievements.instance.Reset();
 		Tutorial.instance.Reset();
+		Capital.instance.Reset();
 	}
 	
 	public virtual void Load()

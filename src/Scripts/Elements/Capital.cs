@@ -349,6 +349,11 @@ public class Capital : MonoBehaviour
 	
 	public virtual void Reset()
 	{
+		wasOpened = false;
+		CapitalName = string.Empty;
+		builded = new bool[20];
+		iUI.instance.GoldLeafs = 0;
+		SetLeafs(0);
 	}
 	
 	public virtual void Update()
