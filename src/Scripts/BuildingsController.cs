@@ -590,6 +590,7 @@ public class BuildingsController : MonoBehaviour
 		else if(b as Mine) 				res = Economics.mine_cost[b.Level + 1];  							// Шахтерия
 		else if(b as Well) 				res = Economics.well_cost[b.Level + 1];  							// Колодец
 		else if(b as TreeOfLife) 		res = ((b as TreeOfLife).Lenta ? new int[]{0,0,0,0} : Economics.treeoflife_cost);  // Дерево жизни или Лента
+		else if(b as TreeOfLife_place) 	res = Economics.treeoflife_cost;  // Место для дерева жизни
 		else if(b as Griffin) 			res = Economics.griffin_cost; 										// Грифон
 		else if(b is IBlocker) 			res = (b as IBlocker).NeedToRemove(); 								// Блоки
 		else if(b as NeutralPit) 		res = (b as NeutralPit).NeedToUpgrade(); 							// Проруха

@@ -1,6 +1,6 @@
 // The heroes (J16-J18, J35) through the mouse on the buildings' colliders: Aerin fetches the egg and repairs the nest
 // with it (L06), the Gryphon from its repaired house drives the troll away (L03), the Healer picks the grass and heals
-// the wolf with it (L05), a staff piece opens its window and goes into the inventory (L07).
+// the wolf with it (L05), Aerin plants the seed (L06), a staff piece opens its window and goes into the inventory (L07).
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +53,20 @@ public class HeroTests
 		s.Do("wait 8");
 		Assert.False(Session.At("Level/Units/aerin(Clone)").activeSelf);
 		Assert.True(Session.At(Building("neutralnest") + "/Broken").activeSelf);
+	}
+
+	[Fact]
+	public void AerinPicksTheSeedAndPlantsTheTreeOfLifeWithIt()
+	{
+		var s = Session.InLevel("L06");
+		Gather(s, "water");
+		s.Do("click " + Building("itemseed") + "/_colliders/c0\nwait 5\nclick UI_windows/windowItem/window/footer/button_ok\nwait 1");
+		Assert.NotNull(Session.At(Items + "/Item(Clone)/seed(Clone)"));
+		s.Do("click " + Building("tree_of_life_place") + "/_colliders/c0\nwait 8");
+		Assert.Null(Session.At(Items + "/Item(Clone)"));
+		Assert.Equal(1, ((Building)Session.At(Building("tree_of_life_place")).GetComponent(typeof(Building))).Level);
+		Assert.Equal("0", Count("water"));
+		Assert.Equal("2", Count("crystall"));
 	}
 
 	[Fact]
