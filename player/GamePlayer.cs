@@ -31,8 +31,8 @@ public partial class GamePlayer
 				return "";
 			case "hover": Hover(Find(arg)); Engine.Frame(); return "";
 			case "out": Hover(null); Engine.Frame(); return "";
-			case "down": Down(Find(arg)); Engine.Frame(); return "";
-			case "up": Up(); Engine.Frame(); return "";
+			case "down": Down(Find(arg)); Engine.SetMouseButton(0, true); Engine.Frame(); return "";
+			case "up": Up(); Engine.SetMouseButton(0, false); Engine.Frame(); return "";
 			case "click":
 				Down(Find(arg));
 				Engine.Frame();

@@ -114,6 +114,7 @@ namespace UnityEngine.Host {
 
 		public static bool SendMouseMessage(GameObject go, string message) {
 			if (!go || !go.activeInHierarchy) return false;
+			if (go.components.Exists(c => c is Collider col && !col.enabled)) return false;   // a switched-off collider takes no mouse
 			bool any = false;
 			foreach (var c in go.components.ToArray()) {
 				if (c is MonoBehaviour mb && mb.live && !mb.destroyed && FindMethod(mb.GetType(), message) != null) {

@@ -360,6 +360,8 @@ public class CinemaController : MonoBehaviour {
 					if (GUILayout.Button("x")) {
 						cinemations[cinemationActive].cinema.RemoveAt(ind);
 						cinemaSelected = -1;
+						GUILayout.EndHorizontal();
+						break;
 					}
 					
 					GUILayout.EndHorizontal();

@@ -29,6 +29,7 @@ public class EditorController : MonoBehaviour
         DecorCollectionName = new string[9];
         DecorSprites = new Dictionary<string, string[]>[9];
         for (int i = 0; i < 9; i++) { DecorCollectionName[i] = "Decors"; DecorSprites[i] = new Dictionary<string, string[]> { { "Decors", decors } }; }
+        sliderDecor = new Vector2[DecorSprites[envpack].Count];
 	}
 	
 	public void OnEnable()
