@@ -35,8 +35,10 @@ public partial class GamePlayer
 			case "up": Up(); Engine.SetMouseButton(0, false); Engine.Frame(); return "";
 			case "click":
 				Down(Find(arg));
+				Engine.SetMouseButton(0, true);
 				Engine.Frame();
 				Up();
+				Engine.SetMouseButton(0, false);
 				Engine.Frame();
 				return "";
 			case "key":
