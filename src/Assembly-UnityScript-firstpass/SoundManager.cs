@@ -66,11 +66,15 @@ public class SoundManager : MonoBehaviour
             yield return www;
             xml.LoadXml(www.text);
         }
-        else if (File.Exists(filePath))
+
+        if (filePath.Contains("://") || File.Exists(filePath))
         {
             try
             {
-                xml.Load(filePath);
+                if (!filePath.Contains("://"))
+                {
+                    xml.Load(filePath);
+                }
                 SoundType soundType = default(SoundType);
                 XmlNode sounds = ((XmlNode)xml).SelectSingleNode("Sounds");
                 IEnumerator enumerator = sounds.SelectNodes("sound").GetEnumerator();
@@ -162,7 +166,7 @@ public class SoundManager : MonoBehaviour
                 return(bool)result;
             }
 
-            if (!(bool)soundClip.clip && RuntimeServices.EqualityOperator(soundClip.clip, 0))
+            if (!(bool)soundClip.clip)
             {
                 this.StartCoroutine_Auto(this.getSoundFromDisk(soundClip, false, false, null));
                 flag = false;
