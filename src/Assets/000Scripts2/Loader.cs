@@ -328,7 +328,7 @@ public partial class Loader : UnityEngine.MonoBehaviour
             if ( bui.Angle3d != 0 )
             {
                 System.Xml.XmlAttribute xmlBuiAttr12 = xml.CreateAttribute( "angle3d" );
-                xmlBuiAttr12.Value = bui.Angle3d.ToString();
+                xmlBuiAttr12.Value = bui.Angle3d.ToString( System.Globalization.CultureInfo.InvariantCulture );
                 xmlBui.Attributes.Append( xmlBuiAttr12 );
             }
             if ( bui.Distance3d != 0 )
@@ -492,19 +492,19 @@ public partial class Loader : UnityEngine.MonoBehaviour
             if ( dec.Scale != 1 )
             {
                 System.Xml.XmlAttribute xmlDecAttr4 = xml.CreateAttribute( "scale" );
-                xmlDecAttr4.Value = dec.Scale.ToString();
+                xmlDecAttr4.Value = dec.Scale.ToString( System.Globalization.CultureInfo.InvariantCulture );
                 xmlDec.Attributes.Append( xmlDecAttr4 );
             }
             if ( dec.ScaleX != 1 )
             {
                 System.Xml.XmlAttribute xmlDecAttr5 = xml.CreateAttribute( "scalex" );
-                xmlDecAttr5.Value = dec.ScaleX.ToString();
+                xmlDecAttr5.Value = dec.ScaleX.ToString( System.Globalization.CultureInfo.InvariantCulture );
                 xmlDec.Attributes.Append( xmlDecAttr5 );
             }
             if ( dec.ScaleY != 1 )
             {
                 System.Xml.XmlAttribute xmlDecAttr6 = xml.CreateAttribute( "scaley" );
-                xmlDecAttr6.Value = dec.ScaleY.ToString();
+                xmlDecAttr6.Value = dec.ScaleY.ToString( System.Globalization.CultureInfo.InvariantCulture );
                 xmlDec.Attributes.Append( xmlDecAttr6 );
             }
             if ( dec.DecorLight != 255 )
@@ -645,11 +645,11 @@ public partial class Loader : UnityEngine.MonoBehaviour
                     xmlCinemationEventAttrAutoSw.Value = ( cine.dialogueAutoSwitch ) ? "1" : "0";
 
                     System.Xml.XmlAttribute xmlCinemationEventAttrStartP = xml.CreateAttribute( "startP" );
-                    xmlCinemationEventAttrStartP.Value = ( cine.camStartPos.x + "," + cine.camStartPos.y );
+                    xmlCinemationEventAttrStartP.Value = ( cine.camStartPos.x.ToString( System.Globalization.CultureInfo.InvariantCulture ) + "," + cine.camStartPos.y.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
                     System.Xml.XmlAttribute xmlCinemationEventAttrEndP = xml.CreateAttribute( "endP" );
-                    xmlCinemationEventAttrEndP.Value = ( cine.camEndPos.x + "," + cine.camEndPos.y );
+                    xmlCinemationEventAttrEndP.Value = ( cine.camEndPos.x.ToString( System.Globalization.CultureInfo.InvariantCulture ) + "," + cine.camEndPos.y.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
                     System.Xml.XmlAttribute xmlCinemationEventAttrScale = xml.CreateAttribute( "scale" );
-                    xmlCinemationEventAttrScale.Value = ( cine.camStartScale + "," + cine.camEndScale );
+                    xmlCinemationEventAttrScale.Value = ( cine.camStartScale.ToString( System.Globalization.CultureInfo.InvariantCulture ) + "," + cine.camEndScale.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
 
                     System.Xml.XmlAttribute xmlCinemationEventAttrUnitType = xml.CreateAttribute( "unitType" );
                     xmlCinemationEventAttrUnitType.Value = cine.unitType.ToString();
