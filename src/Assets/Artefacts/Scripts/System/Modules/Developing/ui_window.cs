@@ -175,6 +175,7 @@ public class ui_window : MonoBehaviour
     	if( go )
     	{
 	    	Object.Destroy(go.renderer.material.mainTexture);
+	    	Object.Destroy(go.renderer.sharedMaterial);
 	    	Object.Destroy(go);
 	    }
 		transform.FindChild("window").active = true;
@@ -214,6 +215,7 @@ public class ui_window : MonoBehaviour
     		yield return null;
     	}
     	Object.Destroy(go.renderer.material.mainTexture);
+    	Object.Destroy(go.renderer.sharedMaterial);
     	Object.Destroy(go);
     	if( window_fade ) Object.DestroyImmediate(window_fade.gameObject);
 		_windowState = WindowState.closed;
@@ -259,6 +261,7 @@ public class ui_window : MonoBehaviour
     	if( transform_prev_rt )
     	{
 	    	Object.Destroy(transform_prev_rt.gameObject.renderer.material.mainTexture);
+	    	Object.Destroy(transform_prev_rt.gameObject.renderer.sharedMaterial);
 	    	Object.DestroyImmediate(transform_prev_rt.gameObject);
     	}
 		
@@ -302,6 +305,8 @@ public class ui_window : MonoBehaviour
 		transform.FindChild("window").active = false;
 
       	camera_current.targetTexture = null;
+		rt.Release();
+		Object.Destroy(rt);
      	camera_current.clearFlags = CameraClearFlags.Depth;
 		camera_current.transform.localPosition = new Vector3(camera_current.transform.localPosition.x,camera_current.transform.localPosition.y,local_pos_back_camera_z);
 		transform.localPosition = local_pos_back;
