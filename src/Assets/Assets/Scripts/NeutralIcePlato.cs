@@ -38,7 +38,7 @@ public class NeutralIcePlato : Building, INeutral
 		Gryphon griffin = UnitsController.instance.MyGryphon;
 		aerin.GoTo(places_wps[0]);
 		int i = 1;
-		if ((bool)griffin)
+		if ((bool)griffin && i < places_wps.Length)
 		{
 			griffin.GoTo(places_wps[1]);
 			i++;
