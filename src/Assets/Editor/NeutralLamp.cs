@@ -102,7 +102,8 @@ public class NeutralLamp : Building, INeutral
 	}
 	public override IEnumerator ReturnAfterWork()
 	{
-		string lev = LevelController.instance.LevelName.Substring(1,2);
+		string lev = "#";
+		if (  LevelController.instance.LevelName.Length >= 3 ) lev  = LevelController.instance.LevelName.Substring(1,2);
 		string path = "Map/Level" + lev + "/" + LampNum;
 		Transform t = LevelController.instance.transform.FindChild(path);
 		tk2dSprite spr = null;
@@ -115,9 +116,12 @@ public class NeutralLamp : Building, INeutral
 			UpdateProgress (tmr/TimeToUpgrade());
 
 			float alp = Mathf.Lerp(0.95f,0,tmr / TimeToUpgrade());
-			Color c = spr.color;
-			c.a = alp;
-			spr.color = c;
+			if ( spr )
+			{
+				Color c = spr.color;
+				c.a = alp;
+				spr.color = c;
+			}
 
 			yield return null;
 		}
