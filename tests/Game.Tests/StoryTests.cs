@@ -1,7 +1,9 @@
 // Tutorial hints, dialogues, in-level cinemations and chapter cinematics (J30-J33), through the player: L08 (the
 // market's hint at the first unpause, its cinemation and the moon crystal's chained speech), L02 (the resources hint,
 // its cross and "don't show again") and L01 (the chapter's pages, the start cinemation and its skip button).
+using System.Globalization;
 using UnityEngine;
+using UnityEngine.Host;
 using Xunit;
 
 public class StoryTests
@@ -97,6 +99,26 @@ public class StoryTests
 		Assert.Equal(1f, level.localScale.x);
 		Assert.True(Session.At(Hint).activeSelf);
 		Assert.Equal(Text("Tutorial.L01_1_1"), Session.Text(Hint + "/content/text1"));
+	}
+
+	// On a machine whose numbers take a decimal comma (a Russian one), the level file's "1,1.2" is still a zoom from 1 to 1.2.
+	[Fact]
+	public void OnAMachineWithADecimalCommaTheLevelLoadsWholeAndItsCinemationZooms()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = " ";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			var s = InL01();
+			s.Do("wait 2");
+			Assert.Equal(0, Engine.Errors);
+			Assert.True(CinemaController.instance.IsPlaying);
+			Assert.InRange(Session.At("Level").transform.localScale.x, 1.01f, 1.2f);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

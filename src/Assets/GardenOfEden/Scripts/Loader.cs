@@ -148,10 +148,10 @@ public partial class Loader : MonoBehaviour
 				wp = WayPointsController.instance.Add();
 				wp.Index = int.Parse(wpNode.Attributes.GetNamedItem("index").Value);
 				
-				float x = Mathf.Round( (System.Single.Parse((wpNode.Attributes.GetNamedItem("x").Value))) / 2);
+				float x = Mathf.Round( (System.Single.Parse((wpNode.Attributes.GetNamedItem("x").Value), System.Globalization.CultureInfo.InvariantCulture)) / 2);
 				
 				wp.transform.localPosition = new Vector3( x, wp.transform.localPosition.y, wp.transform.localPosition.z);
-				float y = Mathf.Round( (System.Single.Parse((wpNode.Attributes.GetNamedItem("y").Value))) / 2);
+				float y = Mathf.Round( (System.Single.Parse((wpNode.Attributes.GetNamedItem("y").Value), System.Globalization.CultureInfo.InvariantCulture)) / 2);
 				
 				wp.transform.localPosition = new Vector3( wp.transform.localPosition.x, y, wp.transform.localPosition.z);
 				
@@ -604,9 +604,9 @@ public partial class Loader : MonoBehaviour
 					building = BuildingsController.instance.Add(BuildingsController.buildingType.neutralpylon);
 
 				if(building){
-					float x = Mathf.Round( (System.Single.Parse((buildingNode.Attributes.GetNamedItem("x").Value))) / 2);
+					float x = Mathf.Round( (System.Single.Parse((buildingNode.Attributes.GetNamedItem("x").Value), System.Globalization.CultureInfo.InvariantCulture)) / 2);
 					building.transform.localPosition = new Vector3( x, building.transform.localPosition.y, building.transform.localPosition.z);
-					float y = Mathf.Round( (System.Single.Parse((buildingNode.Attributes.GetNamedItem("y").Value))) / 2);
+					float y = Mathf.Round( (System.Single.Parse((buildingNode.Attributes.GetNamedItem("y").Value), System.Globalization.CultureInfo.InvariantCulture)) / 2);
 					building.transform.localPosition = new Vector3( building.transform.localPosition.x, y, building.transform.localPosition.z);
 					
 					if(((XmlNode)buildingNode).Attributes.GetNamedItem("connectedTo") != null){
@@ -639,11 +639,11 @@ public partial class Loader : MonoBehaviour
 					}
 					
 					if(((XmlNode)buildingNode).Attributes.GetNamedItem("angle3d") != null){
-						building.Angle3d = float.Parse(buildingNode.Attributes["angle3d"].Value);
+						building.Angle3d = float.Parse(buildingNode.Attributes["angle3d"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					
 					if(((XmlNode)buildingNode).Attributes.GetNamedItem("distance3d") != null){
-						building.Distance3d = (int)float.Parse(buildingNode.Attributes["distance3d"].Value);
+						building.Distance3d = (int)float.Parse(buildingNode.Attributes["distance3d"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					
 					if(((XmlNode)buildingNode).Attributes.GetNamedItem("lampnum") != null){
@@ -789,10 +789,10 @@ public partial class Loader : MonoBehaviour
 					decor.Name = ((XmlNode)decorNode).Attributes.GetNamedItem("name").Value;
 					decor.CollectionName = ((XmlNode)decorNode).Attributes.GetNamedItem("collection").Value;
 
-					float x = Mathf.Round( (System.Single.Parse((decorNode.Attributes.GetNamedItem("x").Value))) / 2);
+					float x = Mathf.Round( (System.Single.Parse((decorNode.Attributes.GetNamedItem("x").Value), System.Globalization.CultureInfo.InvariantCulture)) / 2);
 					decor.transform.localPosition = new Vector3( x, decor.transform.localPosition.y, decor.transform.localPosition.z);
 					
-					float y = Mathf.Round((System.Single.Parse(decorNode.Attributes.GetNamedItem("y").Value)) / 2);
+					float y = Mathf.Round((System.Single.Parse(decorNode.Attributes.GetNamedItem("y").Value, System.Globalization.CultureInfo.InvariantCulture)) / 2);
 					decor.transform.localPosition = new Vector3( decor.transform.localPosition.x, y, decor.transform.localPosition.z);
 					
 					if(((XmlNode)decorNode).Attributes.GetNamedItem("order") != null){
@@ -800,13 +800,13 @@ public partial class Loader : MonoBehaviour
 					}
 					
 					if(((XmlNode)decorNode).Attributes.GetNamedItem("scale") != null){
-						decor.Scale = float.Parse(((XmlNode)decorNode).Attributes.GetNamedItem("scale").Value);
+						decor.Scale = float.Parse(((XmlNode)decorNode).Attributes.GetNamedItem("scale").Value, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					if(((XmlNode)decorNode).Attributes.GetNamedItem("scalex") != null){
-						decor.ScaleX = float.Parse(((XmlNode)decorNode).Attributes.GetNamedItem("scalex").Value);
+						decor.ScaleX = float.Parse(((XmlNode)decorNode).Attributes.GetNamedItem("scalex").Value, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					if(((XmlNode)decorNode).Attributes.GetNamedItem("scaley") != null){
-						decor.ScaleY = float.Parse(((XmlNode)decorNode).Attributes.GetNamedItem("scaley").Value);
+						decor.ScaleY = float.Parse(((XmlNode)decorNode).Attributes.GetNamedItem("scaley").Value, System.Globalization.CultureInfo.InvariantCulture);
 					}
 
 					if(((XmlNode)decorNode).Attributes.GetNamedItem("light") != null){
@@ -867,6 +867,7 @@ public partial class Loader : MonoBehaviour
 			}
 			
 			// bonuses
+			if(((XmlNode)root.SelectSingleNode("settings")).SelectSingleNode("bonuses")!=null)
 			foreach(XmlNode bonusNode in ((XmlNode)root.SelectSingleNode("settings")).SelectSingleNode("bonuses").SelectNodes("bonus"))
 			{
 				BonusController.BonusType bonusType = new BonusController.BonusType();
@@ -923,16 +924,16 @@ public partial class Loader : MonoBehaviour
 							
 							arv = ((XmlNode)@event).Attributes.GetNamedItem("startP").Value;
 							arr = arv.Split(","[0]);
-							cinemaEvent.camStartPos = new Vector2((float)System.Single.Parse((arr[0])),(float)System.Single.Parse((arr[1])));
+							cinemaEvent.camStartPos = new Vector2((float)System.Single.Parse((arr[0]), System.Globalization.CultureInfo.InvariantCulture),(float)System.Single.Parse((arr[1]), System.Globalization.CultureInfo.InvariantCulture));
 							
 							arv = ((XmlNode)@event).Attributes.GetNamedItem("endP").Value;
 							arr = arv.Split(","[0]);
-							cinemaEvent.camEndPos = new Vector2((float)System.Single.Parse((arr[0])),(float)System.Single.Parse((arr[1])));
+							cinemaEvent.camEndPos = new Vector2((float)System.Single.Parse((arr[0]), System.Globalization.CultureInfo.InvariantCulture),(float)System.Single.Parse((arr[1]), System.Globalization.CultureInfo.InvariantCulture));
 							
 							arv = ((XmlNode)@event).Attributes.GetNamedItem("scale").Value;
 							arr = arv.Split(","[0]);
-							cinemaEvent.camStartScale = (float)System.Single.Parse((arr[0]));
-							cinemaEvent.camEndScale = (float)System.Single.Parse((arr[1]));
+							cinemaEvent.camStartScale = (float)System.Single.Parse((arr[0]), System.Globalization.CultureInfo.InvariantCulture);
+							cinemaEvent.camEndScale = (float)System.Single.Parse((arr[1]), System.Globalization.CultureInfo.InvariantCulture);
 							break;
 						case cinemaTypes.dialogue:
 							cinemaEvent.start = System.Convert.ToInt32(((XmlNode)@event).Attributes.GetNamedItem("start").Value);
