@@ -91,12 +91,11 @@ public class Dialogue : MonoBehaviour
 			yield return www;
 			xml.LoadXml(www.text);
 		}
-		else
 		{
 			try
 			{
 				System.Collections.Generic.List<string>_phrases = new System.Collections.Generic.List<string>();
-				xml.Load(filePath);
+				if (!filePath.Contains("://")) xml.Load(filePath);
 				XmlNode _globalNode = xml.SelectSingleNode("Speeches");
 				foreach (XmlNode _speechNodes in _globalNode.SelectNodes("speech"))
 				{
