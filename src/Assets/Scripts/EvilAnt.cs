@@ -197,9 +197,9 @@ public class EvilAnt : Unit
 				Debug.Log((object)"Сюда не пройти");
 				return false;
 			}
-			if (segmentFrom != newPath[1])
+			if (newPath.Length < 2 || segmentFrom != newPath[1])
 			{
-				pos1 = newPath[0];
+				pos1 = segmentFrom;
 			}
 			pos = Vector2.Distance(pos1.transform.position, transform.position);
 			var joined = new WayPoint[newPath.Length + 1];
