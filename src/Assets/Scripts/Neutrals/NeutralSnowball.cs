@@ -79,6 +79,7 @@ public class NeutralSnowball : Building, INeutral {
 					wp_prev = wp;
 					wp = wp_tmp;										//ставим координаты нашего вейпоинта
 					path2 = path2.Concat(new WayPoint[] {wp}).ToArray();	//добавляем точки пути
+					break;
 				}
 			if(wp.ConnectedWayPoints.Length != 2)						//если у нас ответвление с трех щапович
 				break;													//прекращаем наше движение
