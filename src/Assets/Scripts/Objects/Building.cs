@@ -203,7 +203,7 @@ public class Building : MonoBehaviour {
 		set {
 			_model3d = value;
 			if (_model3d && !_ob3d) _ob3d = transform.FindChild("ModelHolder");
-			Transform shadow = _ob3d.parent.FindChild("shadow");
+			Transform shadow = _ob3d ? _ob3d.parent.FindChild("shadow") : null;
 			if (shadow) {
 				shadow.localPosition = new Vector3(_ob3d.localPosition.x, _ob3d.localPosition.y, -5);
 				if (this as NeutralCatapult) {
