@@ -94,8 +94,8 @@ public class NeutralMortess : Building, INeutral {
 		}
 		
 		else if (isAllWorked == false && shield == false) {
-			shield = false;
-			isEfectShow = true;
+			shield = true;
+			if (effect != null) ((ParticleSystem)effect.GetComponent(typeof(ParticleSystem))).Play();
 		}
 		
 		else if (isAllMined == false && Level == 1) {
