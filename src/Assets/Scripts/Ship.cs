@@ -64,7 +64,7 @@ public class Ship : Unit
 			int direction = 1;
 			pos += (UnityEngine.Time.deltaTime * direction) * 250;
 			pos = UnityEngine.Mathf.Clamp(pos, 0, length);
-			var realPos = pos * LevelController.instance.transform.localScale.x;
+			var realPos = pos;
 			if (pos == length)
 			{
 				CurrentState = Ship.UnitState.Idle;
@@ -147,13 +147,13 @@ public class Ship : Unit
 				UnityEngine.Debug.Log("Сюда не пройти");
 				return false;
 			}
-			if (segmentFrom == s[1])
+			if (s.Length > 1 && segmentFrom == s[1])
 			{
 				
 			}
 			else
 			{
-				currentPos = s[0];
+				currentPos = segmentFrom;
 			}
 			pos = UnityEngine.Vector2.Distance(currentPos.transform.position, this.transform.position);
 			path = ((WayPoint[]) (RuntimeServices.AddArrays(typeof(WayPoint), new WayPoint[] { currentPos }, s)));
