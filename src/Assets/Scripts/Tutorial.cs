@@ -69,7 +69,7 @@ public class Tutorial : MonoBehaviour
 		{
 			show = false;
 		}
-		else if (((ui_window)windowTutorial.instance).windowState == WindowState.opened)
+		if (((ui_window)windowTutorial.instance).windowState == WindowState.opened)
 		{
 			windowTutorial.instance.Hide();
 			click.active = false;
