@@ -724,8 +724,8 @@ public class UnitsController : MonoBehaviour
     }
     public virtual void  DelHealer()
     {
-        if (MyHealer)
-            Destroy(MyHealer.gameObject);
+        if (_MyHealer)
+            Destroy(_MyHealer.gameObject);
     }
     public virtual void  DelMortessa()
     {
