@@ -48,6 +48,14 @@ public class ProfileTests
 		Assert.Equal("Ann", Session.Text("Menu/back/player/name"));
 	}
 
+	// The name field takes fifteen letters; the Return after the fifteenth takes none of them away.
+	[Fact]
+	public void ANameOfTheFullFifteenLettersIsKeptWhole()
+	{
+		Session.AtMenu("Maximilianfrost");
+		Assert.Equal("Maximilianfrost", Session.Text("Menu/back/player/name"));
+	}
+
 	[Fact]
 	public void SelectingAPlayerLoadsItsSavegameOrStartsANewGame()
 	{

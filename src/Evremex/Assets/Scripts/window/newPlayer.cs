@@ -91,7 +91,7 @@ public class windowNewPlayer : ui_window {
 					inputText += Input.inputString;
 				}
 				if (Input.GetKey(KeyCode.KeypadEnter) || Input.GetKey(KeyCode.Return)) {
-					inputText = inputText.Remove(inputText.Length - 1);
+					inputText = inputText.TrimEnd('\r', '\n');
 					Ok();
 				}
 			}
