@@ -261,7 +261,7 @@ public class Healer : Unit
 			{	Debug.Log("Сюда не пройти");
 				return false; 
 			}
-			if (segmentFrom!=p[1]) pos1=segmentFrom;
+			if (p.Length<2 || segmentFrom!=p[1]) pos1=segmentFrom;
 			pos=Vector2.Distance(pos1.transform.position,transform.position);
 			WayPoint[] joined=new WayPoint[p.Length+1];
 			joined[0]=pos1;
