@@ -216,8 +216,8 @@ public class IceGiant : Building
                 Debug.Log("Сюда не пройти");
                 return false;
             }
-            if (segmentFrom != p[1]) 
-				pos1 = p[0]; 
+            if (p.Length < 2 || segmentFrom != p[1]) 
+				pos1 = segmentFrom; 
             pos = Vector2.Distance(pos1.transform.position, transform.position);
             WayPoint[] joined = new WayPoint[p.Length + 1];
             joined[0] = pos1;
