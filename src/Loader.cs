@@ -610,7 +610,9 @@ public partial class Loader : MonoBehaviour{
 				else LevelController.instance.Stars2 =25;
             }
             //бонусы
-            foreach ( XmlNode node in config.SelectSingleNode("settings").SelectSingleNode("bonuses").SelectNodes("bonus")){
+            var bonusesNode = config.SelectSingleNode("settings").SelectSingleNode("bonuses");
+            if ( bonusesNode != null )
+            foreach ( XmlNode node in bonusesNode.SelectNodes("bonus")){
                 
                 var btype = default(BonusController.BonusType);
                 var bstr = node.Attributes["type"].Value;
