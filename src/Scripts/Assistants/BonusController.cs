@@ -496,19 +496,20 @@ public class BonusController : MonoBehaviour
 		((ParticleSystem)b.Image.transform.FindChild("bonus_on_particles").GetComponent(typeof(ParticleSystem))).Play();
 		BonusTime = 0f;
 		float timer = 0f;
+		float duration = bonusTime;
 		tk2dTextMesh txt = (tk2dTextMesh)b.Image.transform.FindChild("text").GetComponent(typeof(tk2dTextMesh));
 		tk2dTextMesh txts = (tk2dTextMesh)b.Image.transform.FindChild("text").GetChild(0).GetComponent(typeof(tk2dTextMesh));
 		((Component)txt).active = true;
-		while (timer < bonusTime)
+		while (timer < duration)
 		{
 			timer += Time.deltaTime;
 			if (!txt)
 			{
 				yield break;
 			}
-			txt.text = UnityBuiltins.parseInt(bonusTime - timer).ToString();
+			txt.text = UnityBuiltins.parseInt(duration - timer).ToString();
 			txt.Commit();
-			txts.text = UnityBuiltins.parseInt(bonusTime - timer).ToString();
+			txts.text = UnityBuiltins.parseInt(duration - timer).ToString();
 			txts.Commit();
 			yield return null;
 		}
@@ -516,7 +517,7 @@ public class BonusController : MonoBehaviour
 		ps.Stop();
 		((ParticleSystem)b.Image.transform.FindChild("bonus_off_particles").GetComponent(typeof(ParticleSystem))).Play();
 		bgMusic.inst.play("bonusoff");
-		if (IsActiveBonus(BonusType.worker))
+		if (b.Type == BonusType.worker)
 		{
 			int i = 0;
 			Worker[] workers = UnitsController.instance.Workers;
