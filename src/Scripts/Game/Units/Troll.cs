@@ -161,9 +161,9 @@ public class Troll : Unit
 				Debug.Log("Сюда не пройти");
 				return false;
 			}
-			if (segmentFrom != shortestPath[1])
+			if (shortestPath.Length < 2 || segmentFrom != shortestPath[1])
 			{
-				wp = shortestPath[0];
+				wp = segmentFrom;
 			}
 			pos = Vector2.Distance(wp.transform.position, base.transform.position);
 			path = (WayPoint[])RuntimeServices.AddArrays(typeof(WayPoint), new WayPoint[1] { wp }, shortestPath);
