@@ -326,7 +326,7 @@ public class Gryphon : Unit
 				return false;
 			}
 
-			if (segmentFrom != nPath[1])
+			if (nPath.Length < 2 || segmentFrom != nPath[1])
 			{
 				pos1 = segmentFrom;
 			}
