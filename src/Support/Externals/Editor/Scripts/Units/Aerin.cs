@@ -291,7 +291,7 @@ public class Aerin : Unit
 				return false;
 			}			
 			
-			if (segmentFrom == _path[1]){}
+			if (_path.Length > 1 && segmentFrom == _path[1]){}
 			else
 				pos1 = segmentFrom;
 			
