@@ -111,13 +111,28 @@ public class Inventory : MonoBehaviour
         tmr = 0;
         while (tmr < timer)
             {
+                if (System.Array.IndexOf(_items, i) < 0)
+                    {
+                        yield break;
+                    }
                 tmr += Time.deltaTime;
                 int n;
                 n = (int) (timer - tmr);
                 txt.text = n.ToString();
                 yield return null;
             }
-        Del(i.id);
+        if (System.Array.IndexOf(_items, i) >= 0)
+            {
+                DelItem(i);
+            }
+    }
+
+    public virtual void DelItem(Item item)
+    {
+        Destroy(item.go);
+        _items = System.Array.FindAll(_items, x => x != item);
+        ItemOut();
+        Rearange();
     }
 
     public virtual void  Add(string  id, float  timer)
@@ -128,7 +143,7 @@ public class Inventory : MonoBehaviour
         for (int tempVar_ = 0; tempVar_ < tempVar.Length; tempVar_++)
             {
                 item = tempVar[tempVar_];
-                if (id == item.id)
+                if (id == item.id && tempVar_ == tempVar.Length - 1)
                     {
                         StartCoroutine(AddTimer(item, timer));
                     }
