@@ -553,7 +553,7 @@ public class LevelController : MonoBehaviour {
             return false;
         }
 
-        _needmore = resources;
+        _needmore = (int[])resources.Clone();
 
         bool ok = treeResource >= resources[0];
         if (ok) ok = foodResource >= resources[1];
