@@ -139,7 +139,7 @@ public class Healer : Unit
 			int speed=1;
 			if (BonusController.instance.IsActiveBonus(BonusController.BonusType.speed)) speed=2;
 			pos+=Time.deltaTime*speed*250;
-			float pos2=pos*LevelController.instance.transform.localScale.x;
+			float pos2=pos;
 			
 			pos=Mathf.Clamp(pos,0,length);
 			if (pos==length) 

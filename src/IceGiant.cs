@@ -109,7 +109,7 @@ public class IceGiant : Building
 			
             pos = Mathf.Clamp(pos, 0, length);
 			
-            float pos2 = pos * LevelController.instance.transform.localScale.x;
+            float pos2 = pos;
 			
             if (pos == length)
                 TargetRaeched();

@@ -182,7 +182,7 @@ public class Gryphon : Unit
 
 			pos += Time.deltaTime * mul * 250;
 
-			float pos2 = (pos * LevelController.instance.transform.localScale.x);
+			float pos2 = pos;
 
 			pos = Mathf.Clamp(pos, 0, length);
 

@@ -111,7 +111,7 @@ public class EvilAnt : Unit
 			var dir = 1;
 			pos += Time.deltaTime * (dir * (float)250);
 			pos = (float)Mathf.Clamp((float)pos, (float)0, (float)((float)this.length));
-			var absPos = pos * LevelController.instance.transform.localScale.x;
+			var absPos = pos;
 			if (pos == length)
 			{
 				CurrentState = UnitState.Idle;

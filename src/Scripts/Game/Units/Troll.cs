@@ -78,7 +78,7 @@ public class Troll : Unit
 			int speed = 1;
 			pos += (Time.deltaTime * speed * 150f);
 			pos = Mathf.Clamp(pos, 0f, length);
-			float num = pos * LevelController.instance.transform.localScale.x;
+			float num = pos;
 			if (pos == length)
 			{
 				CurrentState = UnitState.Idle;

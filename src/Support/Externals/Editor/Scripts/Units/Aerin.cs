@@ -176,7 +176,7 @@ public class Aerin : Unit
 			
 			pos += Time.deltaTime*speed*250;
 			pos = Mathf.Clamp (pos, 0, length);
-			float mult = pos*LevelController.instance.transform.localScale.x;
+			float mult = pos;
 			
 			if (pos == length)
 			{
