@@ -42,15 +42,14 @@ public class Localization : MonoBehaviour
             yield return www;
             xml.LoadXml(www.text);
         }
-        else
-            if (!File.Exists(filePath))
+            if (!filePath.Contains("://") && !File.Exists(filePath))
                 Debug.Log("Нет файла конфигурации с дополнительными параметрами");
             else
             {
                 try
                 {
                     Boo.Lang.List<string> list = new Boo.Lang.List<string>();
-                    xml.Load(filePath);
+                    if (!filePath.Contains("://")) xml.Load(filePath);
                     XmlNode _globalNode = xml.SelectSingleNode("config");
                     XmlNode logo = _globalNode.SelectSingleNode("logoDelta");
                     if (logo != null)
