@@ -9,22 +9,22 @@ using UnityEngine;
 public partial class Loader : MonoBehaviour
 {
 	[Serializable()]
-	internal sealed partial class vi : GenericGenerator<WWW>
+	internal sealed partial class LoadGenerator : GenericGenerator<WWW>
 	{
-		internal string cxj;
+		internal string levelName;
 
-		public vi(string levelName)
+		public LoadGenerator(string levelName)
 		{
-			this.cxj = levelName;
+			this.levelName = levelName;
 		}
 
 		public override IEnumerator<WWW> GetEnumerator()
 		{
-			return new vj(cxj);
+			return new LoadEnumerator(levelName);
 		}
 
 		[Serializable()]
-		internal sealed partial class vj : GenericGeneratorEnumerator<WWW>, IEnumerator
+		internal sealed partial class LoadEnumerator : GenericGeneratorEnumerator<WWW>, IEnumerator
 		{
 			internal XmlDocument cxk;
 
@@ -204,11 +204,11 @@ public partial class Loader : MonoBehaviour
 
 			internal IEnumerator dau;
 
-			internal string dav;
+			internal string levelName;
 
-			public vj(string levelName)
+			public LoadEnumerator(string levelName)
 			{
-				this.dav = levelName;
+				this.levelName = levelName;
 			}
 		}
 	}
