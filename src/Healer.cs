@@ -139,7 +139,6 @@ public class Healer : Unit
 			int speed=1;
 			if (BonusController.instance.IsActiveBonus(BonusController.BonusType.speed)) speed=2;
 			pos+=Time.deltaTime*speed*250;
-			float pos2=pos;
 			
 			pos=Mathf.Clamp(pos,0,length);
 			if (pos==length) 
@@ -154,7 +153,7 @@ public class Healer : Unit
 				
 				for (int i=1;i<path.Length;i++)
 				{
-					if (pos2>posNow && pos2<posNow+Vector2.Distance(path[i].transform.position,path[i-1].transform.position))
+					if (pos>posNow && pos<posNow+Vector2.Distance(path[i].transform.position,path[i-1].transform.position))
 					{	segmentFrom=path[i-1];
 						segmentTo=path[i];
 						from=path[i-1].transform.position;
@@ -165,7 +164,7 @@ public class Healer : Unit
 					posNow+=Vector2.Distance(path[i].transform.position,path[i-1].transform.position);
 				}
 				if (from==to) return;
-				float dist=pos2-posNow;
+				float dist=pos-posNow;
 				transform.position=Vector2.Lerp(from,to,(dist)/Vector2.Distance(from,to));
 				
 				int new_pos_z = 0;

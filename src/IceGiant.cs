@@ -109,8 +109,6 @@ public class IceGiant : Building
 			
             pos = Mathf.Clamp(pos, 0, length);
 			
-            float pos2 = pos;
-			
             if (pos == length)
                 TargetRaeched();
             else
@@ -122,7 +120,7 @@ public class IceGiant : Building
 
                 for (int i = 1; i < path.Length; i++)
                 {
-                    if (pos2 > posNow && pos2 < posNow + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
+                    if (pos > posNow && pos < posNow + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
                     {
                         segmentFrom = path[i - 1];
                         segmentTo = path[i];
@@ -135,7 +133,7 @@ public class IceGiant : Building
                 }
                 if (from == to)
                     return;
-                float dist = pos2 - posNow;
+                float dist = pos - posNow;
                 transform.position = Vector2.Lerp(from, to, (dist) / Vector2.Distance(from, to));
 
 				

@@ -182,8 +182,6 @@ public class Gryphon : Unit
 
 			pos += Time.deltaTime * mul * 250;
 
-			float pos2 = pos;
-
 			pos = Mathf.Clamp(pos, 0, length);
 
 			if (pos == length)
@@ -200,7 +198,7 @@ public class Gryphon : Unit
 
 			for (int i = 1; i < path.Length; i++)
 			{
-				if (pos2 > len && pos2 < len + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
+				if (pos > len && pos < len + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
 				{
 					segmentFrom = path[i - 1];
 					segmentTo = path[i];
@@ -218,7 +216,7 @@ public class Gryphon : Unit
 
 			if (p1 == p2) return;
 
-			float tl = pos2 - len;
+			float tl = pos - len;
 
 			transform.position = Vector2.Lerp(p1, p2, tl / Vector2.Distance(p1, p2));
 

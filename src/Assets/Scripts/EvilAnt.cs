@@ -111,7 +111,6 @@ public class EvilAnt : Unit
 			var dir = 1;
 			pos += Time.deltaTime * (dir * (float)250);
 			pos = (float)Mathf.Clamp((float)pos, (float)0, (float)((float)this.length));
-			var absPos = pos;
 			if (pos == length)
 			{
 				CurrentState = UnitState.Idle;
@@ -124,7 +123,7 @@ public class EvilAnt : Unit
 				var pos1 = (float)0;
 				for (var i = 1; i < path.Length; ++i)
 				{
-					if (absPos > pos1 && absPos < pos1 + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
+					if (pos > pos1 && pos < pos1 + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
 					{
 						this.segmentFrom = path[i - 1];
 						this.segmentTo = path[i];
@@ -139,7 +138,7 @@ public class EvilAnt : Unit
 				{
 					return;
 				}
-				var d = absPos - pos1;
+				var d = pos - pos1;
 				transform.position = Vector2.Lerp(from, to, d / Vector2.Distance(from, to));
 				var e = transform.localPosition;
 				e.z = 0;

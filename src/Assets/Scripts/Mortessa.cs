@@ -113,7 +113,6 @@ public class Mortessa : Unit
 			int direction = 1;
 			pos += (UnityEngine.Time.deltaTime * direction) * 250;
 			pos = UnityEngine.Mathf.Clamp(pos, 0, length);
-			var realPos = pos;
 			if (pos == length)
 			{
 				CurrentState = Mortessa.UnitState.Idle;
@@ -126,7 +125,7 @@ public class Mortessa : Unit
 				float l = 0;
 				for (int i = 1; i < path.Length; i++)
 				{
-					if (realPos > l && realPos < l + UnityEngine.Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
+					if (pos > l && pos < l + UnityEngine.Vector2.Distance(path[i].transform.position, path[i - 1].transform.position))
 					{
 						segmentFrom = path[i - 1];
 						segmentTo = path[i];
@@ -141,7 +140,7 @@ public class Mortessa : Unit
 				{
 					return ;
 				}
-				float loc = realPos - l;
+				float loc = pos - l;
 				this.transform.position = UnityEngine.Vector2.Lerp(pFrom, pTo, loc / UnityEngine.Vector2.Distance(pFrom, pTo));
 				this.transform.localPosition = new UnityEngine.Vector3(this.transform.localPosition.x, this.transform.localPosition.y, (float)0);
 				UnityEngine.Transform model = this.transform.FindChild("ModelHolder");

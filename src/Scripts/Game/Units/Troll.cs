@@ -78,7 +78,6 @@ public class Troll : Unit
 			int speed = 1;
 			pos += (Time.deltaTime * speed * 150f);
 			pos = Mathf.Clamp(pos, 0f, length);
-			float num = pos;
 			if (pos == length)
 			{
 				CurrentState = UnitState.Idle;
@@ -91,7 +90,7 @@ public class Troll : Unit
 				float num2 = 0f;
 				for (int i = 1; i < path.Length; i++)
 				{
-					if (!(num <= num2) && !(num >= num2 + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position)))
+					if (!(pos <= num2) && !(pos >= num2 + Vector2.Distance(path[i].transform.position, path[i - 1].transform.position)))
 					{
 						segmentFrom = path[i - 1];
 						segmentTo = path[i];
@@ -104,7 +103,7 @@ public class Troll : Unit
 				}
 				if (!(vector == vector2))
 				{
-					float num3 = num - num2;
+					float num3 = pos - num2;
 					base.transform.position = Vector2.Lerp(vector, vector2, num3 / Vector2.Distance(vector, vector2));
 					base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y, 0f);
 					Transform transform = base.transform.FindChild("Worked/troll");
