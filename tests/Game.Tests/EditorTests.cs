@@ -1,4 +1,4 @@
-// The level editor and the cutscene editor (J36), started as the designer starts them: the Editor object activated,
+// The level editor and the cutscene editor, started as the designer starts them: the Editor object activated,
 // then its immediate-mode GUI pressed and typed into, and the mouse on the level's objects. The levels are saved as
 // L41 (past the forty shipped levels, a name that the game gives no special part) and the file goes again at the end.
 using System;

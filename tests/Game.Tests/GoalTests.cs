@@ -1,4 +1,4 @@
-// Bonuses, level goals and the timer with its stars (J19-J21), in the standard mode (2): L03 (a speed bonus at 40 % of
+// Bonuses, level goals and the timer with its stars, in the standard mode (2): L03 (a speed bonus at 40 % of
 // the bar, a freeze bonus at 80 %, the bar full after 40 s), L08 (goals: repair the farm, collect 10 food; its tutorial
 // is closed first) and L07 (480 s; the third star falls at 50 % of the time left, the second at 25 %).
 using UnityEngine;

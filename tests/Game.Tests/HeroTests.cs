@@ -1,4 +1,4 @@
-// The heroes (J16-J18, J35) through the mouse on the buildings' colliders: Aerin fetches the egg and repairs the nest
+// The heroes through the mouse on the buildings' colliders: Aerin fetches the egg and repairs the nest
 // with it (L06), the Gryphon from its repaired house drives the troll away (L03), the Healer picks the grass and heals
 // the wolf with it (L05), Aerin plants the seed (L06), a staff piece opens its window and goes into the inventory (L07).
 using UnityEngine;

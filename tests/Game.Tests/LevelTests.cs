@@ -1,4 +1,4 @@
-// Playing a level through the mouse on the buildings' colliders (J10-J15): L07 (a broken well, a stone on the road to
+// Playing a level through the mouse on the buildings' colliders: L07 (a broken well, a stone on the road to
 // a staff piece) and L06 (a town hall that can be upgraded at once), one worker at the start.
 using System.Linq;
 using UnityEngine;

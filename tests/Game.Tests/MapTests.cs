@@ -1,4 +1,4 @@
-// The map, starting a level and its briefing (J7, J8, J9).
+// The map, starting a level and its briefing.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Tutorial hints, dialogues, in-level cinemations and chapter cinematics (J30-J33), through the player: L08 (the
+// Tutorial hints, dialogues, in-level cinemations and chapter cinematics, through the player: L08 (the
 // market's hint at the first unpause, its cinemation and the moon crystal's chained speech), L02 (the resources hint,
 // its cross and "don't show again") and L01 (the chapter's pages, the start cinemation and its skip button).
 using System.Globalization;
