@@ -138,16 +138,7 @@ public class Inventory : MonoBehaviour
     public virtual void  Add(string  id, float  timer)
     {
         Add(id);
-        Item item;
-        Item[] tempVar = _items;
-        for (int tempVar_ = 0; tempVar_ < tempVar.Length; tempVar_++)
-            {
-                item = tempVar[tempVar_];
-                if (id == item.id && tempVar_ == tempVar.Length - 1)
-                    {
-                        StartCoroutine(AddTimer(item, timer));
-                    }
-            }
+        StartCoroutine(AddTimer(_items[_items.Length - 1], timer));
     }
 
     public virtual void  Add(string  id)
