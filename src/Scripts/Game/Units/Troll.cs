@@ -36,7 +36,7 @@ public class Troll : Unit
 		_unitState = UnitState.Undefined;
 	}
 
-	public virtual void Awake()
+	public override void Awake()
 	{
 		CurrentState = UnitState.Wait;
 		targetPosition = null;
@@ -70,7 +70,7 @@ public class Troll : Unit
 		}
 	}
 
-	public virtual void UpdateState()
+	public override void UpdateState()
 	{
 		UnitState currentState = CurrentState;
 		if (currentState == UnitState.Run)
@@ -120,13 +120,13 @@ public class Troll : Unit
 		}
 	}
 
-	public virtual void UpdateStay()
+	public override void UpdateStay()
 	{
 		base.transform.position = currentPosition.transform.position;
 		base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y, 0f);
 	}
 
-	public virtual void GoTo(WayPoint pos2)
+	public override void GoTo(WayPoint pos2)
 	{
 		WayPoint wp = currentPosition;
 		path = WayPointsController.instance.GetShortestPath(wp, pos2);
@@ -143,7 +143,7 @@ public class Troll : Unit
 		}
 	}
 
-	public virtual bool Run(Building building)
+	public override bool Run(Building building)
 	{
 		WayPoint wp = currentPosition;
 		WayPoint connectedPoint = building.ConnectedPoint;
@@ -199,7 +199,7 @@ public class Troll : Unit
 		return false;
 	}
 
-	public virtual IEnumerator TargetRaeched()
+	public override IEnumerator TargetRaeched()
 	{
 		Building[] buildings = BuildingsController.instance.GetConnected(targetPosition);
 		if (buildings.Length > 1)
